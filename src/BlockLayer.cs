@@ -1,0 +1,5 @@
+public enum BlockLayer : byte
+{
+    FG,
+    BG
+}

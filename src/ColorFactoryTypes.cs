@@ -1,0 +1,7 @@
+public enum ColorFactoryTypes
+{
+	STATIC,
+	ARRAY,
+	CRUNCH,
+	GREY
+}

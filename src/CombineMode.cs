@@ -1,0 +1,12 @@
+public enum CombineMode
+{
+	Add,
+	Sub,
+	Mul,
+	MulAboveZero,
+	Div,
+	Min,
+	Max,
+	Avg,
+	Overlay
+}

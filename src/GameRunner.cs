@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class GameRunner : MonoBehaviour {
+
+	private Game Game;
+
+	void Start() {
+		Game = Game.Instance;
+	}
+
+	void Update() {
+		Game?.Update();
+	}
+}

@@ -1,0 +1,5 @@
+public interface IAgent
+{
+	string Name { get; }
+	bool Alive { get; }
+}

@@ -1,0 +1,6 @@
+public interface IBiomeProvider
+{
+	Biome GetBiome(BlockPos blockPos);
+
+	Biome GetSurfaceBiome(int x);
+}

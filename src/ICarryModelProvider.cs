@@ -1,0 +1,4 @@
+public interface ICarryModelProvider
+{
+	CarryModel GetCarryModel(CarryComponent carryHandler);
+}

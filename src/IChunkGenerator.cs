@@ -1,0 +1,4 @@
+public interface IChunkGenerator
+{
+	Chunk GenerateChunk(Chunk chunk);
+}

@@ -1,0 +1,4 @@
+public interface IContainerProvider
+{
+    SlotContainer ProvideContainer(string category = "");
+}

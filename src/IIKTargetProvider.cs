@@ -1,0 +1,4 @@
+public interface IIKTargetProvider
+{
+	IKTarget GetTarget(ComponentIKAnchor anchor, int hand);
+}

@@ -1,0 +1,5 @@
+public interface IInventory
+{
+	ItemStack this[int itemSlot] { get; set; }
+	int Size { get; }
+}

@@ -1,0 +1,4 @@
+public interface IInventoryProvider
+{
+    IInventory ProvideInventory();
+}

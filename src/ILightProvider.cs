@@ -1,0 +1,4 @@
+public interface ILightProvider
+{
+	LocalLight GetLocalLight();
+}

@@ -1,0 +1,4 @@
+public interface IPlanetClimateProvider
+{
+	PlanetClimate Climate { get; }
+}

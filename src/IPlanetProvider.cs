@@ -1,0 +1,4 @@
+public interface IPlanetProvider
+{
+	Planet Planet { get; }
+}

@@ -1,0 +1,8 @@
+public interface IRoll
+{
+	float Chance
+	{
+		get;
+		set;
+	}
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+public interface IWearable
+{
+	List<IDollLayer> DollLayers { get; }
+
+	WearableType WearType { get; }
+}

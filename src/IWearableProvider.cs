@@ -1,0 +1,4 @@
+public interface IWearableProvider
+{
+    IWearable Wearable { get; }
+}

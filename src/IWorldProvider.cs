@@ -1,0 +1,5 @@
+public interface IWorldProvider
+{
+    World World { get; }
+    bool CanDropChunk(ChunkPos chunkPos);
+}

@@ -1,0 +1,4 @@
+public interface IZoneProvider
+{
+	Zone Zone { get; }
+}

@@ -1,0 +1,6 @@
+public enum InjectResult
+{
+	OK,
+	FAIL,
+	CONTINUE
+}

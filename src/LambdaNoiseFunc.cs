@@ -1,0 +1,3 @@
+using AccidentalNoise;
+
+public delegate double LambdaNoiseFunc(NoiseBase noiseBase, double x, double y, params object[] o);

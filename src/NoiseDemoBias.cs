@@ -1,0 +1,16 @@
+using AccidentalNoise;
+using UnityEngine;
+
+public class NoiseDemoBias : NoiseDemo
+{
+    public double bias;
+    public NoiseDemo noise;
+
+    public override NoiseBase Run(NoiseBase noiseBase)
+    {
+        // A linked noise demo overrides the constant bias.
+        if ((Object) this.noise != (Object) null)
+            return (NoiseBase) new Bias(noiseBase, this.noise.Run());
+        return (NoiseBase) new Bias(noiseBase, this.bias);
+    }
+}

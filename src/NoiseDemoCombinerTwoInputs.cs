@@ -1,0 +1,46 @@
+using AccidentalNoise;
+using UnityEngine;
+
+public class NoiseDemoCombinerTwoInputs : NoiseDemo
+{
+    public CombineMode combineMode;
+    public NoiseDemo src;
+    public NoiseDemo dst;
+
+    public override bool Auto()
+    {
+        return true;
+    }
+
+    public override NoiseBase Run(NoiseBase noiseBase)
+    {
+        return this.Run();
+    }
+
+    public override NoiseBase Run()
+    {
+        // Ignores the incoming stage, so any earlier stages are dropped. src and dst must both be
+        // set. MulAboveZero is not listed and falls to Add.
+        switch (this.combineMode)
+        {
+            case CombineMode.Add:
+                return (NoiseBase) new Add(this.src.Run(), this.dst.Run());
+            case CombineMode.Avg:
+                return (NoiseBase) new Avg(this.src.Run(), this.dst.Run());
+            case CombineMode.Div:
+                return (NoiseBase) new Div(this.src.Run(), this.dst.Run());
+            case CombineMode.Min:
+                return (NoiseBase) new Min(this.src.Run(), this.dst.Run());
+            case CombineMode.Max:
+                return (NoiseBase) new Max(this.src.Run(), this.dst.Run());
+            case CombineMode.Mul:
+                return (NoiseBase) new Mul(this.src.Run(), this.dst.Run());
+            case CombineMode.Sub:
+                return (NoiseBase) new Sub(this.src.Run(), this.dst.Run());
+            case CombineMode.Overlay:
+                return (NoiseBase) new Overlay(this.src.Run(), this.dst.Run());
+            default:
+                return (NoiseBase) new Add(this.src.Run(), this.dst.Run());
+        }
+    }
+}

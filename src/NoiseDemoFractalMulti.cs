@@ -1,0 +1,20 @@
+using AccidentalNoise;
+
+public class NoiseDemoFractalMulti : NoiseDemo
+{
+    public BasisTypes basisTypes;
+    public InterpTypes interpTypes;
+    public int octaves;
+    public int frequency;
+
+    public override NoiseBase Run(NoiseBase noiseBase)
+    {
+        return this.Run();
+    }
+
+    public override NoiseBase Run()
+    {
+        // Frequency is an integer field here, so the inspector only allows whole frequencies.
+        return (NoiseBase) new FractalMulti(this.basisTypes, this.interpTypes, new int?(this.octaves), new double?((double) this.frequency));
+    }
+}

@@ -1,0 +1,16 @@
+using AccidentalNoise;
+using UnityEngine;
+
+public class NoiseDemoGain : NoiseDemo
+{
+    public double gain;
+    public NoiseDemo noise;
+
+    public override NoiseBase Run(NoiseBase noiseBase)
+    {
+        // A linked noise demo overrides the constant gain.
+        if ((Object) this.noise != (Object) null)
+            return (NoiseBase) new Gain(noiseBase, this.noise.Run());
+        return (NoiseBase) new Gain(noiseBase, this.gain);
+    }
+}

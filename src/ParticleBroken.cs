@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ParticleBroken : ParticleBase
+{
+    public override void Reset()
+    {
+        base.Reset();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no data yet; a placeholder for climate values.
+/// </summary>
+public class PlanetClimate {
+    public PlanetClimate() { }
+}

@@ -1,0 +1,12 @@
+using UnityEngine.SceneManagement;
+using UnityEngine;
+
+public class SinglePlayerMenu : MonoBehaviour
+{
+    public void PlayGame()
+    {
+        // Tells the main scene it was started from the menu rather than opened directly.
+        GameConfig.LoadedFromMenu = true;
+        SceneManager.LoadScene("MainScene");
+    }
+}

@@ -1,0 +1,7 @@
+public enum SlopeTile
+{
+    LU,
+    RU,
+    LD,
+    RD
+}

@@ -1,0 +1,6 @@
+public enum WearableType
+{
+	Clothing,
+	Skin,
+	Hair
+}
