@@ -45,8 +45,8 @@ public class BiomeMushroomCave : Biome
 
 		lambdaDecorate = delegate (int x, int y, Chunk c, BiomeProvider b)
 		{
-			BlockPos pos = new BlockPos (x, y, BlockLayer.Primary);
-			BlockPos pos2 = new BlockPos (x, y, BlockLayer.Secondary);
+			BlockPos pos = new BlockPos (x, y, BlockLayer.FG);
+			BlockPos pos2 = new BlockPos (x, y, BlockLayer.BG);
 			_ = Cave;
 			double noise00 = BiomeMushroomCave.Get (x, y);
 			double noise01 = BiomeMushroomCave.Get (x, y - 1);

@@ -54,8 +54,8 @@ public class BiomePlains : Biome
 		{
 			double noiseG0 = lambdaNoise.Invoke (x, y).Get (x, y);
 
-			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.Primary);
-			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.Secondary);
+			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.FG);
+			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.BG);
 			t.SetBlockTemp (blockpos0, noiseG0);
 			t.SetBlockTemp (blockpos1, noiseG0);
 		};
@@ -63,9 +63,9 @@ public class BiomePlains : Biome
 		{
 
 			double noise00 = lambdaNoise.Invoke (x, y).Get (x - 49, y + 7);
-			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.Primary);
-			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.Secondary);
-			BlockPos blockpos2 = new BlockPos (x, y + 1, BlockLayer.Secondary);
+			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.FG);
+			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.BG);
+			BlockPos blockpos2 = new BlockPos (x, y + 1, BlockLayer.BG);
 			_ = weather.Get (x, y);
 			float grassHeight0 = (float)lush.Get (x, y);
 			_ = lush.Get (x + 150, (y + 3) * 2);

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate Biome DelGetBiome(BiomeProvider b, BlockPos p);
 
 public class BiomeProvider : IBiomeProvider
 {
@@ -109,7 +108,7 @@ public class BiomeProvider : IBiomeProvider
     public Biome GetSurfaceBiome(int x)
     {
         // The surface biome is the biome at y = 0 on the primary layer.
-        return delGetBiomes(this, new BlockPos(x, 0, BlockLayer.Primary));
+        return delGetBiomes(this, new BlockPos(x, 0, BlockLayer.FG));
     }
 
     public void FillStone(Chunk chunk)
@@ -124,7 +123,7 @@ public class BiomeProvider : IBiomeProvider
         {
             for (int x = 0; x < 16; x++)
             {
-                GetBiome(new BlockPos(chunkPos.X + x, chunkPos.Y + y, BlockLayer.Primary))
+                GetBiome(new BlockPos(chunkPos.X + x, chunkPos.Y + y, BlockLayer.FG))
                 .lambdaDecorate(chunkPos.X + x, chunkPos.Y + y, chunk, this);
             }
         }

@@ -69,8 +69,8 @@ public class BiomeSaltFlats : Biome
 
 		lambdaDecorate = delegate (int x, int y, Chunk c, BiomeProvider b)
 		{
-			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.Primary);
-			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.Secondary);
+			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.FG);
+			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.BG);
 			// Terrain noise is sampled 18 rows above the block being decorated.
 			double noiseY = lambdaNoise.Invoke (x, y).Get (x, (y + 18));
 			// The gradient is sampled at 1/64 scale; for example, x = 128 reads position 2.

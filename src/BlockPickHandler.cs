@@ -11,12 +11,12 @@ public class BlockPickHandler
 
     public ItemStack PickBlock(World world, EntityPlayer player, Vector2Int pos)
     {
-        var blockPos = new BlockPos(pos, BlockLayer.Tile);
+        var blockPos = new BlockPos(pos, BlockLayer.FG);
         var blockState = world.GetBlockState(blockPos);
         // Falls back to the wall layer when the tile layer is empty.
         if (blockState == Blocks.AIR)
         {
-            blockPos = new BlockPos(blockPos.Pos, BlockLayer.Wall);
+            blockPos = new BlockPos(blockPos.Pos, BlockLayer.BG);
             blockState = world.GetBlockState(blockPos);
         }
 

@@ -89,7 +89,7 @@ public class BlockPiling : Block
 				connCode |= (byte) (1 <<(int)facing);
 			}
             // Only the block directly below decides whether the piling stands on solid ground.
-            isSolidBelow |= (facing == Facing.Enum.NegY) && world.IsFullBlock(posFacing);
+            isSolidBelow |= (facing == Facing.Enum.DOWN) && world.IsFullBlock(posFacing);
 		}
 
 		var propPile = Props;

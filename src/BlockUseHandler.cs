@@ -10,7 +10,7 @@ public class BlockUseHandler
     {
         // The block is resolved from the full aim position before it is reduced to an offset
         // inside that block.
-        var blockPos = new BlockPos(aimPos, BlockLayer.Tile);
+        var blockPos = new BlockPos(aimPos, BlockLayer.FG);
         // OnUse receives the position within the block rather than world coordinates.
         aimPos.x = MathHelper.Mod(aimPos.x, 1f);
         aimPos.y = MathHelper.Mod(aimPos.y, 1f);

@@ -1,4 +1,3 @@
-using Assets.MOON.Root.S.Pure;
 
 public static class ColorProviders {
 	private static bool initialized;

@@ -1,4 +1,3 @@
-using CodeWriter.ChunkVisualizer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -54,7 +54,7 @@ public class ColorsDesert : ColorProviderBiome
 	/// Only the first matching ID is used; an ID with no provider of its own is passed to the base
 	/// class instead of being left unset.
 	/// </summary>
-	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorCollector.ColorOperation operation, int rampIndex)
+	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex)
 	{
 		IColorProvider colorProvider = null;
 		if (ColorID == fogID)

@@ -22,7 +22,7 @@ public class ColorsPlains : ColorProviderBiome
 		canyonColors[4] = new ColorRampShifted(3149325, 4659736, 6368812, 8868689, 11105136);
 		grassColor = new ColorRampArray(7496768, 10586198, 12952923, 15581273);
 	}
-	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorCollector.ColorOperation operation, int rampIndex)
+	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex)
 	{
 		IColorProvider colorProvider = null;
 		// Below y 0 CanyonLayerSelect returns None and ColorList returns null, so those stone

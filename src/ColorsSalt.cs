@@ -61,7 +61,7 @@ public class ColorsSalt : ColorProviderBiome
 	/// The checks are tried in order and the first match wins; if nothing matches, the call goes to
 	/// the base provider.
 	/// </summary>
-	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorCollector.ColorOperation operation, int rampIndex)
+	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex)
 	{
 		IColorProvider colorProvider = null;
 		if (ColorID == fogID)

@@ -31,7 +31,7 @@ public class ColorsSaltSnow : ColorProviderBiome
 		float t = 0.5f;
 		graniteColorProvider = new ColorRampShifted(Color.Lerp(coldColor, (Color32)new Color32(42, 50, 50, 0), t), Color.Lerp(coldColor, (Color32)new Color32(101, 102, 100, 0), t), Color.Lerp(coldColor, (Color32)new Color32(159, 154, 149, 0), t), Color.Lerp(coldColor, (Color32)new Color32(175, 171, 163, 0), t), Color.Lerp(coldColor, (Color32)new Color32(186, 183, 175, 0), t));
 	}
-	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorCollector.ColorOperation operation, int rampIndex)
+	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex)
 	{
 		IColorProvider colorProvider = null;
 		if (ColorID == fogID)

@@ -8,19 +8,14 @@ using UnityEngine;
 public enum Dir : short
 {
     /// <summary>
-    /// Not facing.
-    /// </summary>
-    NONE = 0,
-    
-    /// <summary>
     /// Facing to the left.
     /// </summary>
-    LEFT = -1,
+    Left = -1,
     
     /// <summary>
     /// Facing to the right.
     /// </summary>
-    RIGHT = 1
+    Right = 1
 }
 
 /// <summary>
@@ -51,7 +46,7 @@ public static class DirExtensions
     public static Vector2Int V(this Dir dir) => new Vector2Int(dir.X(), 0);
 
     /// <summary>
-    /// Turns <see cref="Dir.LEFT"/> into <see cref="Dir.RIGHT"/>, and visa versa.
+    /// Turns <see cref="Dir.Left"/> into <see cref="Dir.Right"/>, and visa versa.
     /// </summary>
     /// <param name="dir">Facing to flip.</param>
     /// <returns>Flipped facing.</returns>

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
-using GameEngine.Entities;
 
 /// <summary>
 /// Builds the health container and one bar per BarType under PanelMain in code.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Typ_Png;
 using UnityEngine;
 
 /// <summary>

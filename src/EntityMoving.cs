@@ -130,7 +130,7 @@ public class EntityMoving : EntityBase
     {
         base.Read(nbt);
         // Velocity is stored as a two-float list, x then y, matching Write.
-        NBTList nbtPos = nbt.List(VEL, NBTType.FLOAT);
+        NBTList nbtPos = nbt.List(VEL, NBTType.Float);
         Velocity = new Vector2(nbtPos.Float(0), nbtPos.Float(1));
     }
 

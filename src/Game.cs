@@ -385,7 +385,7 @@ public class Game
         try
         {
             FileStream fileStream = File.Open(Path.Combine(GetSaveDirectory(), "playersave.dat"), FileMode.OpenOrCreate);
-            byte[] data = NBTHelper.Write(Player.Write(new NBTCompound()), NBTCompressionType.Zlib, "player").Write();
+            byte[] data = NBTHelper.Write(Player.Write(new NBTCompound()), NBTCompressionType.zlib, "player").Write();
             fileStream.Write(data, 0, data.Length);
             fileStream.Close();
         }

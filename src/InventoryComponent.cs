@@ -50,7 +50,7 @@ public class InventoryComponent
         InjectResult result = this.AddItemToPlayerInventory(stack);
         // Only a full SUCCESS kills the entity. Any other non-FAIL result leaves it alive but
         // still plays the pickup sound below.
-        if (result == InjectResult.SUCCESS)
+        if (result == InjectResult.OK)
         {
             entityItem.Alive = false;
         }

@@ -37,7 +37,7 @@ public class LevelData
     public void Save()
     {
         if(CanSave())
-            NBTHelper.Write(CompoundTag, GetFilePath(), NBTCompressionType.Zlib, "leveldata");
+            NBTHelper.Write(CompoundTag, GetFilePath(), NBTCompressionType.zlib, "leveldata");
     }
 
     public bool CanSave()

@@ -159,7 +159,7 @@ public class LightProcessorSky
 				// Once black, the colour cannot brighten again, so block lookups are skipped.
 				if (!currentColor.IsBlack)
 				{
-					BlockState blockState = world.GetBlockState(new BlockPos(worlBlocktX, worldBlockY, BlockLayer.background));
+					BlockState blockState = world.GetBlockState(new BlockPos(worlBlocktX, worldBlockY, BlockLayer.BG));
 					BlockLightBehavior blink = blockState.Block.GetLightBehaviour(blockState);
 					Color24 col = blink.PassesLight ? blink.Color : Color24.black;
 
@@ -192,7 +192,7 @@ public class LightProcessorSky
 					Vector2Int worldPos = lightOutputPos + gridPos;
 					if (worldPos.y >= -4)
 					{
-						BlockState blockState = world.GetBlockState(new BlockPos(worldPos, BlockLayer.foreground));
+						BlockState blockState = world.GetBlockState(new BlockPos(worldPos, BlockLayer.FG));
 						BlockLightBehavior blink = LightChunkCache.GetBlockLightBehavior(worldPos);
 						BlockLightBehavior localLink = blockState.Block.GetLightBehaviour(blockState);
 						if (localLink.PassesLight && blink.PassesLight)

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Network;
-using Assets.Scripts.Utils;
-using Assets.Scripts.Network.Packets;
 
 public class MenuRunner : MonoBehaviour
 {

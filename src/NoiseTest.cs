@@ -54,7 +54,7 @@ public class NoiseTest : MonoBehaviour {
         NBTCompound compound = new NBTCompound();
         module.WriteNBTCompound(compound);
         // LoadNoise reads back this same path.
-        NBTHelper.Write(compound, "/home/user/test.nbt", NBTCompressionType.ZLIB);
+        NBTHelper.Write(compound, "/home/user/test.nbt", NBTCompressionType.zlib);
     }
 
     /**

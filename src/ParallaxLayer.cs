@@ -1,9 +1,7 @@
 using System;
 
-using Garteto;
 
 using UnityEngine;
-using ALDERIA;
 
 /// <summary>
 /// A tiling scenery strip whose horizontal scroll and fog depend on Ratio in [0, 1].

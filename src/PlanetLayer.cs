@@ -1,4 +1,3 @@
-using Garteto;
 
 using UnityEngine;
 

@@ -76,7 +76,7 @@ public class PlayerStateLedgeGrab : PlayerStateBase
 
         // The block under the anchor on the facing side is what the player grabbed; it picks the
         // step sound.
-        BlockPos blockPos = new BlockPos(anchor + new Vector2Int (ledgeData.facing.X(), -1), BlockLayer.Mid);
+        BlockPos blockPos = new BlockPos(anchor + new Vector2Int (ledgeData.facing.X(), -1), BlockLayer.FG);
         BlockState blockState = entityPlayer.World.GetBlockState(blockPos);
 
         blockState.Block.GetBlockStepSound(entityPlayer.World, entityPlayer, blockPos, blockState).Play(anchor, entityPlayer.IsClientPlayer);

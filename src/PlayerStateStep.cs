@@ -1,5 +1,4 @@
 using UnityEngine;
-using Garteto;
 using Assets.Scripts.Controllers;
 
 /// <summary>

@@ -74,7 +74,7 @@ public static class RegionFileManager {
 	}
 
 	public static void SaveChunkData( string worldDir, ChunkPos chunkPos, NBTCompound chunkData ) {
-		GetRegion(worldDir, chunkPos, true).Write(RegionFile.GetCroppedChunkPos(chunkPos), NBTHelper.Write(chunkData, NBTCompressionType.GZip, "chunk"));
+		GetRegion(worldDir, chunkPos, true).Write(RegionFile.GetCroppedChunkPos(chunkPos), NBTHelper.Write(chunkData, NBTCompressionType.gzip, "chunk"));
 	}
 
 	public static bool IsChunkSaved( string worldDir, ChunkPos chunkPos ) {

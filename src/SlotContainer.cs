@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SAB;
 using System;
 
 public class SlotContainer
@@ -112,7 +111,7 @@ public class SlotContainer
     }
     public void Read(NBTCompound nbt)
     {
-        NBTList List = nbt.List("inventory", NBTType.COMPOUND);
+        NBTList List = nbt.List("inventory", NBTType.Compound);
         // Reads exactly Size entries, so the stored list needs at least that many.
         for (int i = 0; i < Size; i++)
         {

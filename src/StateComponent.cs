@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
 using UnityEngine;
-using Garteto;
 
 /// <summary>
 /// Player state machine: one state instance per PlayerStateType, with transitions applied through

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using AccidentalNoise;
 using JetBrains.Annotations;
-using Noise;
 using UnityEngine;
 
 /// <summary>

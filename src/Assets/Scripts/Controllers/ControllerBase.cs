@@ -1,5 +1,4 @@
 using AssemblyCSharp.Assets.Scripts.Controllers;
-using Debug;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

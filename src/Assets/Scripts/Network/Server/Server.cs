@@ -701,7 +701,7 @@ namespace Assets.Scripts.Network.Server
                 Socket = handler
             };
             // Create the state object.
-            handler.BeginReceive(player.SocketBuffer, 0, player.SocketBufferSize, 0,
+            handler.BeginReceive(player.SocketBuffer, 0, ConnectedPlayer.BufferSize, 0,
                 new AsyncCallback(ReadCallback), player);
             //Listen for more connections again...
             _serverSocket.BeginAccept(new AsyncCallback(AcceptCallback), _serverSocket);
@@ -771,9 +771,9 @@ namespace Assets.Scripts.Network.Server
                     }
                 }
 
-                conPlayer.SocketBuffer = new byte[conPlayer.SocketBufferSize];
+                conPlayer.SocketBuffer = new byte[ConnectedPlayer.BufferSize];
                 conPlayer.Socket.BeginReceive(conPlayer.SocketBuffer, 0,
-                    conPlayer.SocketBufferSize, 0,
+                    ConnectedPlayer.BufferSize, 0,
                     new AsyncCallback(ReadCallback), conPlayer);
             }
             catch (SocketException e)
@@ -788,9 +788,9 @@ namespace Assets.Scripts.Network.Server
             {
                 Debug.LogWarning(e.Message);
                 Debug.LogWarning(e.StackTrace);
-                conPlayer.SocketBuffer = new byte[conPlayer.SocketBufferSize];
+                conPlayer.SocketBuffer = new byte[ConnectedPlayer.BufferSize];
                 conPlayer.Socket.BeginReceive(conPlayer.SocketBuffer, 0,
-                    conPlayer.SocketBufferSize, 0,
+                    ConnectedPlayer.BufferSize, 0,
                     new AsyncCallback(ReadCallback), conPlayer);
             }
         }
