@@ -122,6 +122,11 @@ public class Debug
         UnityEngine.Debug.Log(obj);
     }
 
+    public static void DrawLine(Vector3 start, Vector3 end, Color color = default)
+    {
+        UnityEngine.Debug.DrawLine(start, end, color);
+    }
+
     /// <summary>
     /// Draws the block's unit square, assuming pos.Vector2 is the cell centre.
     /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 
 /// <summary>

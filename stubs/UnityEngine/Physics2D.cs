@@ -1,0 +1,335 @@
+// Stand-in for Unity's 2D physics, reduced to axis-aligned boxes: bodies integrate velocity and stop on an axis
+// where they would enter a solid collider; trigger overlaps send OnTriggerEnter2D/Stay2D/Exit2D; queries answer
+// from collider bounds and layer masks.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode2D { Force, Impulse }
+	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+	public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
+	public enum CollisionDetectionMode2D { Discrete, Continuous }
+	[Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+	public enum CapsuleDirection2D { Vertical, Horizontal }
+
+	public class PhysicsMaterial2D : Object
+	{
+		public float friction { get; set; } = 0.4f;
+		public float bounciness { get; set; }
+	}
+
+	public struct LayerMask
+	{
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
+		public int value;
+		public static implicit operator int(LayerMask m) => m.value;
+		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+		/// <summary>Host side: names a user layer.</summary>
+		public static void Define(string name, int layer) => layers[name] = layer;
+		public static int NameToLayer(string name) => layers.TryGetValue(name, out int l) ? l : -1;
+		public static string LayerToName(int layer) => layers.FirstOrDefault(p => p.Value == layer).Key ?? "";
+		public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
+	}
+
+	public class Collider2D : Behaviour
+	{
+		internal static readonly List<Collider2D> all = new List<Collider2D>();
+		public Collider2D() { all.Add(this); }
+		public bool isTrigger { get; set; }
+		public bool usedByEffector { get; set; }
+		public Vector2 offset { get; set; }
+		public PhysicsMaterial2D sharedMaterial { get; set; }
+		internal bool Live => !destroyed && enabled && gameObject != null && gameObject.activeInHierarchy;
+		public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+		protected virtual Vector2 LocalSize => Vector2.zero;
+		protected virtual Vector2 LocalCenter => offset;
+
+		/// <summary>World axis-aligned box: the local box scaled by the transform; rotation is ignored.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				Vector2 c = LocalCenter;
+				Vector2 p = transform.position;
+				Vector2 size = LocalSize;
+				return new Bounds(new Vector3(p.x + c.x * s.x, p.y + c.y * s.y), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y)));
+			}
+		}
+
+		public bool OverlapPoint(Vector2 p) => Live && bounds.Contains(p);
+		public bool IsTouching(Collider2D other) => Physics2D.Overlaps(bounds, other.bounds);
+		public int GetContacts(Collider2D[] results)
+		{
+			int n = 0;
+			foreach (Collider2D c in all)
+			{
+				if (n >= results.Length) break;
+				if (c != this && c.Live && Physics2D.Overlaps(bounds, c.bounds)) results[n++] = c;
+			}
+			return n;
+		}
+	}
+
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size { get; set; } = Vector2.one;
+		public float edgeRadius { get; set; }
+		protected override Vector2 LocalSize => size;
+	}
+
+	public class CircleCollider2D : Collider2D
+	{
+		public float radius { get; set; } = 0.5f;
+		protected override Vector2 LocalSize => new Vector2(radius * 2, radius * 2);
+	}
+
+	public class CapsuleCollider2D : Collider2D
+	{
+		public Vector2 size { get; set; } = new Vector2(0.5f, 1f);
+		public CapsuleDirection2D direction { get; set; }
+		protected override Vector2 LocalSize => size;
+	}
+
+	public class PolygonCollider2D : Collider2D
+	{
+		readonly List<Vector2[]> paths = new List<Vector2[]>();
+		public int pathCount
+		{
+			get => paths.Count;
+			set { while (paths.Count < value) paths.Add(new Vector2[0]); while (paths.Count > value) paths.RemoveAt(paths.Count - 1); }
+		}
+		public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); paths[index] = points.ToArray(); }
+		public Vector2[] GetPath(int index) => paths[index];
+		IEnumerable<Vector2> Points => paths.SelectMany(p => p);
+		protected override Vector2 LocalSize => Points.Any() ? new Vector2(Points.Max(p => p.x) - Points.Min(p => p.x), Points.Max(p => p.y) - Points.Min(p => p.y)) : Vector2.zero;
+		protected override Vector2 LocalCenter => Points.Any() ? offset + new Vector2((Points.Max(p => p.x) + Points.Min(p => p.x)) / 2, (Points.Max(p => p.y) + Points.Min(p => p.y)) / 2) : offset;
+	}
+
+	public class PlatformEffector2D : Behaviour
+	{
+		public bool useOneWay { get; set; } = true;
+		public float surfaceArc { get; set; } = 180f;
+		public float rotationalOffset { get; set; }
+	}
+
+	public struct RaycastHit2D
+	{
+		public Collider2D collider { get; set; }
+		public Vector2 point { get; set; }
+		public Vector2 normal { get; set; }
+		public float distance { get; set; }
+		public float fraction { get; set; }
+		public Transform transform => collider != null ? collider.transform : null;
+		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+	}
+
+	public class Collision2D
+	{
+		public Collider2D collider { get; internal set; }
+		public Collider2D otherCollider { get; internal set; }
+		public GameObject gameObject => collider.gameObject;
+		public Transform transform => collider.transform;
+		public Rigidbody2D rigidbody => collider.attachedRigidbody;
+		public Vector2 relativeVelocity { get; internal set; }
+	}
+
+	public class Rigidbody2D : Component
+	{
+		internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
+		public Rigidbody2D() { all.Add(this); }
+		Vector2 force;
+		public Vector2 velocity { get; set; }
+		public float angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public float gravityScale { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool simulated { get; set; } = true;
+		public RigidbodyType2D bodyType { get; set; }
+		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+		public bool freezeRotation { get; set; }
+		public RigidbodyConstraints2D constraints { get; set; }
+		public RigidbodyInterpolation2D interpolation { get; set; }
+		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
+		public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
+		public Vector2 position { get => transform.position; set => transform.position = value; }
+		public void MovePosition(Vector2 p) => position = p;
+		public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
+		public void AddForce(Vector2 f, ForceMode2D mode)
+		{
+			if (mode == ForceMode2D.Impulse) velocity += f / mass;
+			else force += f;
+		}
+		public void AddTorque(float t) { }
+		public void Sleep() { }
+		public void WakeUp() { }
+
+		IEnumerable<Collider2D> Own => Collider2D.all.Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this);
+
+		internal void Step(float dt)
+		{
+			if (!simulated || destroyed || !gameObject.activeInHierarchy || bodyType == RigidbodyType2D.Static) { force = Vector2.zero; return; }
+			if (bodyType == RigidbodyType2D.Dynamic)
+			{
+				velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+				velocity *= 1f / (1f + drag * dt);
+			}
+			force = Vector2.zero;
+			if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity = new Vector2(0, velocity.y);
+			if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity = new Vector2(velocity.x, 0);
+			Vector2 move = velocity * dt;
+			List<Collider2D> own = Own.ToList();
+			if (own.Count == 0 || bodyType == RigidbodyType2D.Kinematic) { position += move; return; }
+			List<Collider2D> solids = Collider2D.all.Where(c => c.Live && !c.isTrigger && c.attachedRigidbody != this && !Physics2D.IgnoresLayers(gameObject.layer, c.gameObject.layer)).ToList();
+			for (int axis = 0; axis < 2; axis++)
+			{
+				float d = move[axis];
+				if (d == 0) continue;
+				Bounds body = Union(own);
+				foreach (Collider2D s in solids)
+				{
+					Bounds b = s.bounds;
+					int other = 1 - axis;
+					if (body.max[other] <= b.min[other] + 1e-4f || body.min[other] >= b.max[other] - 1e-4f) continue;
+					if (s.usedByEffector && s.GetComponent<PlatformEffector2D>() != null && (axis == 0 || d > 0 || body.min.y < b.max.y - 1e-3f)) continue;
+					if (d > 0 && body.max[axis] <= b.min[axis] + 1e-4f) d = Math.Min(d, b.min[axis] - body.max[axis]);
+					else if (d < 0 && body.min[axis] >= b.max[axis] - 1e-4f) d = Math.Max(d, b.max[axis] - body.min[axis]);
+				}
+				if (d != move[axis])
+				{
+					Vector2 v = velocity;
+					v[axis] = 0;
+					velocity = v;
+				}
+				Vector2 p = position;
+				p[axis] += d;
+				position = p;
+			}
+		}
+
+		static Bounds Union(List<Collider2D> cs)
+		{
+			Vector3 min = cs[0].bounds.min, max = cs[0].bounds.max;
+			foreach (Collider2D c in cs)
+			{
+				min = new Vector3(Math.Min(min.x, c.bounds.min.x), Math.Min(min.y, c.bounds.min.y));
+				max = new Vector3(Math.Max(max.x, c.bounds.max.x), Math.Max(max.y, c.bounds.max.y));
+			}
+			return new Bounds((min + max) / 2, max - min);
+		}
+	}
+
+	public static class Physics2D
+	{
+		public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+		public static bool queriesHitTriggers { get; set; } = true;
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+		public static void IgnoreLayerCollision(int a, int b, bool ignore = true)
+		{
+			if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
+			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+		}
+		public static bool GetIgnoreLayerCollision(int a, int b) => ignored.Contains((a, b));
+		internal static bool IgnoresLayers(int a, int b) => ignored.Contains((a, b));
+
+		// Axis-aligned bounds in 2D; z is ignored.
+		internal static bool Overlaps(Bounds a, Bounds b) => a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y;
+
+		static IEnumerable<Collider2D> Query(int mask) => Collider2D.all.Where(c => c.Live && (mask & 1 << c.gameObject.layer) != 0 && (queriesHitTriggers || !c.isTrigger)).ToList();
+
+		internal static void Step(float dt)
+		{
+			foreach (Rigidbody2D rb in Rigidbody2D.all.ToList()) rb.Step(dt);
+			Rigidbody2D.all.RemoveAll(r => r.destroyed);
+			Collider2D.all.RemoveAll(c => c.destroyed);
+			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+			List<Collider2D> live = Collider2D.all.Where(c => c.Live).ToList();
+			foreach (Collider2D t in live.Where(c => c.isTrigger))
+			{
+				foreach (Collider2D o in live)
+				{
+					if (o == t || (t.attachedRigidbody == null && o.attachedRigidbody == null) || t.attachedRigidbody != null && t.attachedRigidbody == o.attachedRigidbody) continue;
+					if (IgnoresLayers(t.gameObject.layer, o.gameObject.layer) || !Overlaps(t.bounds, o.bounds)) continue;
+					now.Add((t, o));
+				}
+			}
+			foreach ((Collider2D t, Collider2D o) in now) Send(t, o, touching.Contains((t, o)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+			foreach ((Collider2D t, Collider2D o) in touching.Where(p => !now.Contains(p)).ToList())
+			{
+				if (!t.destroyed && !o.destroyed) Send(t, o, "OnTriggerExit2D");
+			}
+			touching = now;
+		}
+
+		static void Send(Collider2D trigger, Collider2D other, string message)
+		{
+			Deliver(trigger.gameObject, other, message);
+			Deliver(other.gameObject, trigger, message);
+		}
+
+		static void Deliver(GameObject g, Collider2D arg, string message)
+		{
+			if (g == null || g.destroyed) return;
+			foreach (Component c in g.components.ToList())
+			{
+				if (c is Behaviour b && b.isActiveAndEnabled) PlayerLoop.Call(c, message, arg);
+			}
+		}
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, ~0);
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, ~0);
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+		{
+			Vector2 dir = direction.normalized;
+			RaycastHit2D best = new RaycastHit2D();
+			float bestT = distance;
+			foreach (Collider2D c in Query(layerMask))
+			{
+				Bounds b = c.bounds;
+				float tmin = 0, tmax = bestT;
+				Vector2 normal = Vector2.zero;
+				bool hit = true;
+				for (int axis = 0; axis < 2 && hit; axis++)
+				{
+					float o = origin[axis], d = dir[axis], lo = b.min[axis], hi = b.max[axis];
+					if (Math.Abs(d) < 1e-9f) { if (o < lo || o > hi) hit = false; continue; }
+					float t1 = (lo - o) / d, t2 = (hi - o) / d;
+					Vector2 n = Vector2.zero;
+					n[axis] = d > 0 ? -1 : 1;
+					if (t1 > t2) (t1, t2) = (t2, t1);
+					if (t1 > tmin) { tmin = t1; normal = n; }
+					tmax = Math.Min(tmax, t2);
+					if (tmin > tmax) hit = false;
+				}
+				if (!hit || tmin > bestT || (best.collider != null && tmin >= best.distance)) continue;
+				best = new RaycastHit2D { collider = c, point = origin + dir * tmin, normal = normal, distance = tmin, fraction = float.IsInfinity(distance) ? 0 : tmin / distance };
+				bestT = tmin;
+			}
+			return best;
+		}
+
+		public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = ~0) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
+		public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = ~0)
+		{
+			Bounds box = new Bounds(point, size);
+			return Query(layerMask).Where(c => Overlaps(box, c.bounds)).ToArray();
+		}
+		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = ~0)
+		{
+			return Query(layerMask).FirstOrDefault(c =>
+			{
+				Bounds b = c.bounds;
+				float dx = Math.Max(b.min.x - point.x, Math.Max(0, point.x - b.max.x));
+				float dy = Math.Max(b.min.y - point.y, Math.Max(0, point.y - b.max.y));
+				return dx * dx + dy * dy < radius * radius;
+			});
+		}
+		public static Collider2D OverlapPoint(Vector2 point, int layerMask = ~0) => Query(layerMask).FirstOrDefault(c => c.bounds.Contains(point));
+	}
+}
