@@ -59,7 +59,7 @@ public static class NoiseModulesDemo {
             1.0 / 4
         );
 
-        NoiseBase baseFlats = new Gradient(
+        NoiseBase baseFlats = new AccidentalNoise.Gradient(
             0, 0, 0, 1
         );
 

@@ -20,7 +20,7 @@ public static class NoiseModulesDesert {
     }
 
     public static NoiseBase SaltFlats(NoiseBase noisePower, double lerpMix = 0.5, double lerpHigh = 0.5) {
-        NoiseBase baseFlats = new Gradient(
+        NoiseBase baseFlats = new AccidentalNoise.Gradient(
             0, 0, 0, 1
         );
         NoiseBase modFlat = null;
@@ -140,7 +140,7 @@ public static class NoiseModulesDesert {
         );
 
         var grad = new ScaleDomain(
-            new Gradient(
+            new AccidentalNoise.Gradient(
                 0, 0, 0, 1
             ),
             1.0 / 128
@@ -164,7 +164,7 @@ public static class NoiseModulesDesert {
 
     public static NoiseBase ScaledGradient() {
         return new ScaleDomain(
-            new Gradient(
+            new AccidentalNoise.Gradient(
                 0, 0, 0, 1
             ),
             1.0 / 128

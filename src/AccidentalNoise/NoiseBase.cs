@@ -169,5 +169,10 @@ namespace AccidentalNoise
         {
             return LoadFromNBTCompound(nbtCompound.Compound(name));
         }
+
+        protected T GetNBT<T>(NBTCompound nbtCompound, string name) where T : NoiseBase
+        {
+            return (T)GetNBT(nbtCompound, name);
+        }
     }
 }
