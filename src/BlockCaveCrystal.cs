@@ -47,7 +47,7 @@ public class BlockCaveCrystal : BlockMultiblock, IBlockEntityProvider {
 	}
 
 	public virtual BlockEntity CreateBlockEntity(World world, BlockPos blockPos) {
-		return Entities.Build(world, "light", blockPos, false);
+		return (BlockEntity)Entities.Build(world, "light", blockPos, false);
 	}
 
 	public void SetupClientBlockEntity(World world, BlockEntity blockEntity) {

@@ -62,7 +62,7 @@ public class BlockChest : BlockSimple, IBlockEntityProvider
         EntityContainer.OnPreRemove(world, chunk, blockPos, oldState, newState);
     }
 
-    public BlockEntity CreateBlockEntity(World world, BlockPos blockPos) => Entities.Build(world, CHEST, blockPos);
+    public BlockEntity CreateBlockEntity(World world, BlockPos blockPos) => (BlockEntity)Entities.Build(world, CHEST, blockPos);
     public void SetupClientBlockEntity(World world, BlockEntity blockEntity)
     {
     }

@@ -44,7 +44,7 @@ public class BlockClock : BlockMultiblock, IBlockEntityProvider
         EntityContainer.OnPreRemove(world, chunk, blockPos, oldState, newState);
     }
 
-    public BlockEntity CreateBlockEntity(World world, BlockPos blockPos) => Entities.Build(world, CLOCK, blockPos);
+    public BlockEntity CreateBlockEntity(World world, BlockPos blockPos) => (BlockEntity)Entities.Build(world, CLOCK, blockPos);
     public void SetupClientBlockEntity(World world, BlockEntity blockEntity)
     {
     }

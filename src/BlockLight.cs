@@ -90,7 +90,7 @@ public class BlockLight : BlockSimple, IBlockEntityProvider
 
 	public virtual BlockEntity CreateBlockEntity(World world, BlockPos blockPos)
 	{
-		return Entities.Build(world, LIGHT, blockPos);
+		return (BlockEntity)Entities.Build(world, LIGHT, blockPos);
 	}
 
 	public virtual void SetupClientBlockEntity(World world, BlockEntity blockEntity)

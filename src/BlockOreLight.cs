@@ -62,7 +62,7 @@ public class BlockOreLight : BlockOre, IBlockEntityProvider
 
 	public virtual BlockEntity CreateBlockEntity(World world, BlockPos blockPos)
 	{
-		return Entities.Build(world, "light", blockPos);
+		return (BlockEntity)Entities.Build(world, "light", blockPos);
 	}
 
 	public void SetupClientBlockEntity(World world, BlockEntity blockEntity)

@@ -76,7 +76,9 @@ public class Chunk {
         World = world;
         Pos = pos;
 
+        // A new chunk starts as air.
         for (int i = 0; i < CHUNK_BLOCK_COUNT; ++i) {
+            blockStateData[0][i] = blockStateData[1][i] = Blocks.AIR;
             blockShapeCache[i] = BlockShapes.Empty;
         }
 

@@ -441,7 +441,7 @@ public class World
 
     #region Color
 
-    public void GetColor(BlockPos blockPos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex) {
+    public void GetColor(BlockPos blockPos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex = 0) {
 		ColorProvider.GetColor(blockPos, ColorID, collector, operation, rampIndex);
 	}
 

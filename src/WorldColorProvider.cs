@@ -35,7 +35,7 @@ public class WorldColorProvider
         colorLayerDefault.AddColor(bgHueFade, provider);
     }
 
-    public void GetColor(BlockPos blockPos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex)
+    public void GetColor(BlockPos blockPos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex = 0)
 	{
         // Lookups start at the biome layer, which builds on the zone layer and then the default
         // layer.
