@@ -47,7 +47,7 @@ public class DollTextureLayer
 		var width = Texture.Width;
 		var height = Texture.Height;
 
-		ColorCollector colors = new ColorCollector(w: 1, h: 4, layers: 1);
+		ColorCollector colors = new ColorCollector(vertexCount: 1, colorCount: 4, rampCount: 1);
 
 		// Flips y because the pixel array starts at the bottom row; for example with a height of
 		// 256 the row is 111.

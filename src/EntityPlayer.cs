@@ -59,6 +59,11 @@ public class EntityPlayer : EntityLiving, IContainerProvider
     }
     #region contructors
 
+    /// <summary> The World-only constructor that Entities builds registered types with; no input reaches this player. </summary>
+    public EntityPlayer(World world) : this(world, NullController.instance, null)
+    {
+    }
+
     public EntityPlayer(World world, IController controller, Guid? playerId) : base(world)
     {
         InputComponent = new InputComponent(this) { Controller = controller };

@@ -51,7 +51,7 @@ public class EntityPlayerClient : EntityPlayer
         }));
         Game.Instance.Debug.Add(new Debug.Line("Velocity", delegate(StringBuilder build)
         {
-            build.Append(Mathf.Floor(((EntityBase) this).Velocity.magnitude * 100)/100);
+            build.Append(Mathf.Floor(Velocity.magnitude * 100)/100);
         }));
         Game.Instance.Debug.Add(new Debug.Line("BlockPos", delegate(StringBuilder build)
         {

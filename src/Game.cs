@@ -29,13 +29,11 @@ public class Game
     public static Game Instance => instance ??= new Game();
 
     public static GameObjects GameObjects => Instance.gameObjects;
-    public static Sounds Sounds => Instance.sounds;
     public static Particles Particles => Instance.particles;
 
     public static Biomes Biomes => Instance.biomes;
 
     private GameObjects gameObjects = new GameObjects();
-    private Sounds sounds;
     private Particles particles;
     private Biomes biomes;
     public readonly GameMode gameMode;
@@ -90,7 +88,6 @@ public class Game
         ColorProviders.Init();
         ModelDictionary.Init();
         BlockSpriteAtlas.Init();
-        sounds = new Sounds();
         particles = new Particles();
         UISystem.Init();
         Blocks.Init();
@@ -318,7 +315,7 @@ public class Game
         BlockSpriteAtlas.Update();
         InputManager.Update();
         LightSystem.Update();
-        SoundQueue.Update(deltaTime);
+        Sound.Update(deltaTime);
         WaitForChunkPopulation();
         FPS.Update();
         Debug.Update();

@@ -484,7 +484,9 @@ namespace UnityEngine
 				string file = FileFor(path);
 				return file != null ? new Object[] { Text(file) } : new Object[0];
 			}
-			return new Object[0];
+			// Components of the prefabs loaded so far from that folder (blank until the game gives them parts).
+			return cache.Where(p => Path.GetDirectoryName(p.Key.Item1) == path && p.Value is GameObject).OrderBy(p => p.Key.Item1, StringComparer.Ordinal)
+				.Select(p => (Object)((GameObject)p.Value).GetComponent(type)).Where(c => c != null).ToArray();
 		}
 
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest { asset = Load<T>(path) };
