@@ -367,8 +367,8 @@ namespace UnityEngine
 			public float duration = 5, arc = 360, radius = 1, angle = 25;
 			public Vector3 shapeRotation, shapePosition, shapeScale = Vector3.one;
 			public MinMaxCurve rateOverTime = 10;
-			public readonly List<Burst> bursts = new List<Burst> { new Burst(0, 30) };
-			public Settings Copy() { Settings s = (Settings)MemberwiseClone(); s.bursts.Clear(); s.bursts.AddRange(bursts); return s; }
+			public List<Burst> bursts = new List<Burst> { new Burst(0, 30) };
+			public Settings Copy() { Settings s = (Settings)MemberwiseClone(); s.bursts = new List<Burst>(bursts); return s; }
 		}
 		internal Settings settings = new Settings();
 		internal override object CopyForClone() { ParticleSystem p = (ParticleSystem)base.CopyForClone(); p.settings = settings.Copy(); return p; }

@@ -1,0 +1,150 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The player with the starter kit in a standalone world started by the host (MainScene).
+/// </summary>
+public class EntitiesTests
+{
+	static EntityPlayer Start()
+	{
+		Host.Run(new Host.Options { DataPath = NBTTests.NewDir(), Frames = 300, DontLoad = true }, new List<(int, string[])>());
+		return Game.Instance.Player;
+	}
+
+	static void Frames(int n) => PlayerLoop.Run(n);
+
+	static void Tap(string button)
+	{
+		Input.Set(button, true);
+		Frames(1);
+		Input.Set(button, false);
+		Frames(3);
+	}
+
+	static void Hold(string button, int frames)
+	{
+		Input.Set(button, true);
+		Frames(frames);
+		Input.Set(button, false);
+		Frames(3);
+	}
+
+	static void Aim(Vector2 world)
+	{
+		Vector2 screen = Camera.main.WorldToScreenPoint(world);
+		Input.mousePosition = new Vector2(screen.x / GameScreen.Scale.x, screen.y / GameScreen.Scale.y);
+	}
+
+	static BlockPos Ground(EntityPlayer p, int dx)
+	{
+		BlockPos pos = p.BlockPos + new Vector2Int(dx, 0);
+		while (p.World.GetBlockState(pos) == Blocks.AIR) pos = pos.Down();
+		return pos;
+	}
+
+	static void Give(EntityPlayer p, int slot, string item) => p.ProvideContainer()[slot].Tram = new ItemStack(Item.Registry[item], 1);
+
+	static T Spawned<T>(EntityPlayer p) where T : EntityBase => p.World.GetEntities<T>().Find(e => true);
+
+	[Fact]
+	public void WalkAndJumpMoveThePlayer()
+	{
+		EntityPlayer p = Start();
+		float x = p.Position.x;
+		Input.SetAxis("Horizontal", 1);
+		Frames(60);
+		Input.SetAxis("Horizontal", 0);
+		Assert.True(p.Position.x > x + 1);
+		Tap("jump");
+		Assert.True(p.Velocity.y > 0);
+	}
+
+	[Fact]
+	public void PickaxeMinesTheGroundAndDropsAnItem()
+	{
+		EntityPlayer p = Start();
+		BlockPos ground = Ground(p, 1);
+		Tap("Alpha2");
+		Aim(ground.Vector2 + new Vector2(0.5f, 0.5f));
+		Hold("primary", 900);
+		Assert.Equal(Blocks.AIR, p.World.GetBlockState(ground));
+		Assert.NotNull(Spawned<EntityItem>(p));
+	}
+
+	[Fact]
+	public void GrabbedBlockIsPlacedInTheAir()
+	{
+		EntityPlayer p = Start();
+		BlockPos ground = Ground(p, 2);
+		Aim(ground.Vector2 + new Vector2(0.5f, 0.5f));
+		Tap("grab");
+		BlockPos above = ground.Up();
+		Aim(above.Vector2 + new Vector2(0.5f, 0.5f));
+		Hold("primary", 6);
+		Assert.Equal(p.World.GetBlockState(ground).Block, p.World.GetBlockState(above).Block);
+	}
+
+	[Fact]
+	public void HotbarKeySelectsAndDropThrowsTheItem()
+	{
+		EntityPlayer p = Start();
+		Tap("Alpha3");
+		Assert.Equal(2, p.Hotbar.ActiveSlotNum);
+		Tap("drop");
+		Assert.True(p.Hotbar.GetActiveItemStack().Empty);
+		Assert.Equal("flashlight", Spawned<EntityItem>(p).ItemStack.Item.Name);
+	}
+
+	[Fact]
+	public void GrenadeIsThrownOnRelease()
+	{
+		EntityPlayer p = Start();
+		Tap("Alpha5");
+		Aim(p.Position + new Vector2(4, 4));
+		Hold("primary", 30);
+		Assert.NotNull(Spawned<EntityGrenade>(p));
+	}
+
+	[Fact]
+	public void SpawnEggDuckWanders()
+	{
+		EntityPlayer p = Start();
+		Give(p, 5, "spawnduck");
+		Tap("Alpha6");
+		Aim(p.Position + new Vector2(2, 1));
+		Hold("primary", 3);
+		EntityDuck duck = Spawned<EntityDuck>(p);
+		Vector2 at = duck.Position;
+		Frames(600);
+		Assert.NotEqual(at, duck.Position);
+	}
+
+	[Fact]
+	public void OutfitIsBakedIntoThePlayerSheet()
+	{
+		EntityPlayer p = Start();
+		Frames(60);
+		Assert.Equal(256, p.PlayerModel.RealTexture.width);
+	}
+
+	[Fact]
+	public void LowerTakesHealthAndSneakHigherAddsFrost()
+	{
+		EntityPlayer p = Start();
+		Tap("lower");
+		Assert.Equal(0.9f, p.HealthComponent.Health, 3);
+		Input.Set("sneak", true);
+		Tap("higher");
+		Input.Set("sneak", false);
+		Assert.Equal(0.05f, p.HealthComponent.Frost, 3);
+	}
+
+	[Fact]
+	public void BlockSoundNamesPickTheirRowAndUnknownIsDefault()
+	{
+		Assert.Equal(SoundNames.HITSTONE, BlockHitSounds.GetBlockSound("stone").Name);
+		Assert.Equal(SoundNames.BREAK, BlockBreakSounds.GetBlockSound("lava").Name);
+	}
+}
