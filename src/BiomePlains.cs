@@ -56,8 +56,8 @@ public class BiomePlains : Biome
 
 			BlockPos blockpos0 = new BlockPos (x, y, BlockLayer.FG);
 			BlockPos blockpos1 = new BlockPos (x, y, BlockLayer.BG);
-			t.SetBlockTemp (blockpos0, noiseG0);
-			t.SetBlockTemp (blockpos1, noiseG0);
+			t.SetBlockTemp (blockpos0, noiseG0, 0);
+			t.SetBlockTemp (blockpos1, noiseG0, 0);
 		};
 		lambdaDecorate = delegate (int x, int y, Chunk c, BiomeProvider b)
 		{

@@ -63,15 +63,19 @@ public class BiomeProvider : IBiomeProvider
         {
             foreach(NoiseBase n in b.noisesTerrain)
             {
+                n.SetSeed(s);
             }
             foreach (NoiseBase n in b.noisesCave)
             {
+                n.SetSeed(s);
             }
             foreach (NoiseBase n in b.noisesOre)
             {
+                n.SetSeed(s);
             }
             foreach (KeyValuePair<string, NoiseBase> pair in globalNoises)
             {
+                pair.Value.SetSeed(s);
             }
 
         }

@@ -36,6 +36,8 @@ public class World
     {
         Game = Game.Instance;
         Zone = zone;
+        // The seed is set before the chunk generator, which seeds its noise from it.
+        seed = zone.Seed;
         ChunkProvider = CreateChunkProvider();
         playerChunkMap = new PlayerChunkMap(this);
 

@@ -27,7 +27,6 @@ public class Zone : IWorldProvider
         Climate = CreateClimate();
         BiomeProvider = Climate.CreateBiomeProvider();
         World = new World(this);
-        World.seed = Seed;
     }
     
     private ZoneClimate CreateClimate()

@@ -14,6 +14,8 @@ public class ZoneClimateDemoCanyon : ZoneClimate
         // Add order sets the indices: canyon is biomes[0] and mushroomcave is biomes[1].
         bp.AddBiome(Registry<Biome>.Reg["canyon"]);
         bp.AddBiome(Registry<Biome>.Reg["mushroomcave"]);
+        // Kept as a global noise so that SetSeedToNoise seeds it with the zone seed.
+        bp.AddGlobalNoise("mushroomcave", BiomeMushroomCave);
         bp.delGetBiomes = (BiomeProvider b, BlockPos p) => GetBiome(b, new List<NoiseBase> { BiomeMushroomCave }, p);
     }
 
