@@ -20,6 +20,4 @@ namespace AccidentalNoise
 	}
 
 	public delegate double TwoDoublesToDouble(double v, double n);
-
-	public delegate double LambdaNoiseFunc(NoiseBase s, double x, double y, params object[] data);
 }
