@@ -405,6 +405,13 @@ public class Game
         if (IsStandalone)
             SavePlayerStateFromDisk();
 
+        // The server stops while the world is still open: Stop saves the connected players and the chunks.
+        if (IsServer)
+        {
+            global::Assets.Scripts.Network.Server.Server.Instance.Stop();
+            RegionFileManager.ClearRegionFileReferences();
+        }
+
         if (gameMode != GameMode.Failure)
         {
             Camera.main.GetComponent<PixelCamera>().SetTarget(null);
@@ -412,12 +419,6 @@ public class Game
             Zone = null;
             Player = null;
             OtherPlayers.Clear();
-        }
-
-        if (IsServer)
-        {
-            global::Assets.Scripts.Network.Server.Server.Instance.Stop();
-            RegionFileManager.ClearRegionFileReferences();
         }
 
         RegionFileManager.ClearRegionFileReferences();

@@ -42,19 +42,19 @@ public class MultiplayerClient
     private const int INITIAL_CHUNK_COUNT = 1 * 9 * 9;
 
     /// <summary>
-    /// These events are static, so they are shared by every client instance and are never reset
-    /// here.
+    /// Each client instance has its own events, so a later connection in the same process waits
+    /// afresh.
     /// </summary>
-    static ManualResetEvent gotLogin = new ManualResetEvent(false);
-    static ManualResetEvent gotLevelData = new ManualResetEvent(false);
-    static ManualResetEvent gotWorldInfo = new ManualResetEvent(false);
-    static ManualResetEvent gotChunks = new ManualResetEvent(false);
+    ManualResetEvent gotLogin = new ManualResetEvent(false);
+    ManualResetEvent gotLevelData = new ManualResetEvent(false);
+    ManualResetEvent gotWorldInfo = new ManualResetEvent(false);
+    ManualResetEvent gotChunks = new ManualResetEvent(false);
 
     /// <summary>
-    /// Static and only ever added to, so a position that was requested once is never requested
-    /// again by any instance.
+    /// Only ever added to, so a position that was requested once is never requested again by this
+    /// client.
     /// </summary>
-    static List<ChunkPos> requestedChunks = new List<ChunkPos>();
+    List<ChunkPos> requestedChunks = new List<ChunkPos>();
 
     public byte[] levelData { get; set; }
     public long StartTick { get; private set; }
@@ -110,8 +110,9 @@ public class MultiplayerClient
             client.EndConnect(ar);
 
             var loginMessage = new LoginMessage();
-            // Falls back to a fixed all-ones token when Authentication has no player id.
-            loginMessage.PlayerToken = Authentication.PlayerId ?? Guid.Parse("11111111-1111-1111-1111-111111111111");
+            // Falls back to a new token when Authentication has no player id, so clients started
+            // without the menu do not share one id.
+            loginMessage.PlayerToken = Authentication.PlayerId ?? Guid.NewGuid();
 
             SendMessage(loginMessage);
             // The connection state is created after the login is sent, and the first receive is
@@ -309,6 +310,12 @@ public class MultiplayerClient
         try
         {
             int bytesRead = state.Socket.EndReceive(ar);
+            // Zero bytes means the server closed the connection; closing here ends the reads.
+            if (bytesRead == 0)
+            {
+                state.Socket.Close();
+                return;
+            }
 
             // Frame layout: 2-byte header, 2-byte payload length, then the payload; the length
             // excludes those 4 bytes.

@@ -157,7 +157,8 @@ namespace Assets.Scripts.Network.Server
         {
             try
             {
-                IPEndPoint localEP = new IPEndPoint(IPAddress.Any, port);
+                // Binds the configured address (DebugConfig gives 127.0.0.1), or every interface when none is set.
+                IPEndPoint localEP = new IPEndPoint(string.IsNullOrEmpty(GameConfig.IPAddress) ? IPAddress.Any : IPAddress.Parse(GameConfig.IPAddress), port);
 
                 _serverSocket = new Socket(SocketType.Stream, ProtocolType.Tcp);
 
@@ -180,6 +181,10 @@ namespace Assets.Scripts.Network.Server
 
         public void Stop()
         {
+            // Players still connected are saved with the rest; this runs before the world closes.
+            foreach (var player in Players.Values)
+                if (Game.Instance.OtherPlayers.TryGetValue(player.PlayerId.Value, out EntityPlayer entity))
+                    _lastKnownPlayerPositions[player.PlayerId.ToString()] = entity.Write(new NBTCompound());
             SavePlayerStatesToDisk();
             foreach (var player in Players.Values)
             {
@@ -695,7 +700,17 @@ namespace Assets.Scripts.Network.Server
         public void AcceptCallback(IAsyncResult ar)
         {
             Socket listener = (Socket) ar.AsyncState;
-            Socket handler = listener.EndAccept(ar);
+            Socket handler;
+            try
+            {
+                handler = listener.EndAccept(ar);
+            }
+            catch (Exception e)
+            {
+                // Stop closed the listener, which ends the pending accept; an exception escaping here ends the process.
+                Debug.Log(e.Message);
+                return;
+            }
             ConnectedPlayer player = new ConnectedPlayer()
             {
                 Socket = handler
@@ -715,6 +730,13 @@ namespace Assets.Scripts.Network.Server
             try
             {
                 int bytesRead = conPlayer.Socket.EndReceive(ar);
+                // Zero bytes means the client closed the connection: stop reading, and CheckPlayerStatus drops the
+                // player after the timeout.
+                if (bytesRead == 0)
+                {
+                    conPlayer.Socket.Close();
+                    return;
+                }
                 if (bytesRead > 0)
                 {
                     conPlayer.lastHeardFrom = DateTime.Now.Ticks;
@@ -780,7 +802,7 @@ namespace Assets.Scripts.Network.Server
             {
                 conPlayer.LoadedChunks.Clear();
                 conPlayer.LastUpdatePosition = new BlockPos(0, -99999, 0);
-                conPlayer.Socket.Shutdown(SocketShutdown.Both);
+                // No Shutdown here: the socket may already be closed (kick, ban, timeout), and Shutdown would throw.
                 conPlayer.Socket.Close(0);
                 Debug.LogWarning(e.Message);
             }
@@ -789,9 +811,11 @@ namespace Assets.Scripts.Network.Server
                 Debug.LogWarning(e.Message);
                 Debug.LogWarning(e.StackTrace);
                 conPlayer.SocketBuffer = new byte[ConnectedPlayer.BufferSize];
-                conPlayer.Socket.BeginReceive(conPlayer.SocketBuffer, 0,
-                    ConnectedPlayer.BufferSize, 0,
-                    new AsyncCallback(ReadCallback), conPlayer);
+                // A socket closed meanwhile (a ban at login, a kick) is not read again.
+                if (conPlayer.Socket.Connected)
+                    conPlayer.Socket.BeginReceive(conPlayer.SocketBuffer, 0,
+                        ConnectedPlayer.BufferSize, 0,
+                        new AsyncCallback(ReadCallback), conPlayer);
             }
         }
 
