@@ -74,7 +74,7 @@ public static class Host
 		{
 			string line = raw.Split('#')[0].Trim();
 			if (line.Length == 0) continue;
-			string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
 			script.Add((int.Parse(words[0]), words.Skip(1).ToArray()));
 		}
 		return script;
