@@ -9,6 +9,7 @@ public class MainMenu : MonoBehaviour
     public void PlayGame()
     {
         GameConfig.LoadedFromMenu = true;
+        GameConfig.ConnectMultiplayer = GameConfig.IsServer = false;
         SceneManager.LoadScene("MainScene");
 
     }

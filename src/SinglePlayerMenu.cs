@@ -7,6 +7,7 @@ public class SinglePlayerMenu : MonoBehaviour
     {
         // Tells the main scene it was started from the menu rather than opened directly.
         GameConfig.LoadedFromMenu = true;
+        GameConfig.ConnectMultiplayer = GameConfig.IsServer = false;
         SceneManager.LoadScene("MainScene");
     }
 }
