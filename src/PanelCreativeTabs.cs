@@ -16,17 +16,14 @@ public class PanelCreativeTabs : PanelBase
     {
         public Action Action { get; set; }
 
-        public Button Button { get; }
-
         public Tab ( GameObject parent, int index )
         {
             GameObject go = new GameObject ( "Tab" + index );
             go.AddComponent<RectTransform> ().sizeDelta = new Vector2 ( HEIGHT, HEIGHT );
             go.AddComponent<Image> ();
             go.transform.SetParent ( parent.transform );
-            Button = go.AddComponent<Button> ();
             // Read on each click, so an Action assigned later is the one run.
-            Button.onClick.AddListener ( () => Action?.Invoke () );
+            go.AddComponent<Button> ().onClick.AddListener ( () => Action?.Invoke () );
         }
     }
 
