@@ -1,14 +1,18 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The player with the starter kit in a standalone world started by the host (MainScene).
 /// </summary>
+[Collection("Game")]
 public class EntitiesTests
 {
 	static EntityPlayer Start()
 	{
+		// Game is one per process: each test starts a fresh one.
+		typeof(Game).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Host.Run(new Host.Options { DataPath = NBTTests.NewDir(), Frames = 300, DontLoad = true }, new List<(int, string[])>());
 		return Game.Instance.Player;
 	}
