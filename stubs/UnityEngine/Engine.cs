@@ -30,7 +30,9 @@ namespace UnityEngine
 			{
 				for (Type b = t; b != null && m == null && b != typeof(MonoBehaviour); b = b.BaseType)
 				{
-					m = b.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					// Fewest parameters first: Animator's own Update() beside its Update(float).
+					m = b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.Where(x => x.Name == name).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
 				}
 				methods[(t, name)] = m;
 			}
