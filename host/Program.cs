@@ -96,6 +96,7 @@ public static class Host
 			foreach ((int f, string[] words) in script.Where(s => s.frame == frame)) Apply(words, release);
 		});
 		Console.WriteLine($"host: {run} frames run, quit {(PlayerLoop.QuitRequested ? "requested" : "not requested")}");
+		if (!PlayerLoop.QuitRequested) Report();
 		return run;
 	}
 

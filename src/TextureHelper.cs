@@ -192,7 +192,7 @@ public static class TextureHelper {
         // its low side, and the copy size comes from the destination-clipped rect.
         var intersect = Intersect(srcRect, srcTexture.Rect);
         dstPos += intersect.position - srcRect.position;
-        var dstRect = new RectInt(dstPos, srcRect.size);
+        var dstRect = new RectInt(dstPos, intersect.size);
         dstRect = Intersect(dstRect, dstTexture.Rect);
 
         srcRect.position += dstRect.position - dstPos;

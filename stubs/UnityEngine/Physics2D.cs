@@ -37,6 +37,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<Collider2D> all = new List<Collider2D>();
 		public Collider2D() { all.Add(this); }
+		internal override object CopyForClone() { Collider2D c = (Collider2D)base.CopyForClone(); all.Add(c); return c; }
 		public bool isTrigger { get; set; }
 		public bool usedByEffector { get; set; }
 		public Vector2 offset { get; set; }
@@ -141,6 +142,7 @@ namespace UnityEngine
 	{
 		internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
 		public Rigidbody2D() { all.Add(this); }
+		internal override object CopyForClone() { Rigidbody2D r = (Rigidbody2D)base.CopyForClone(); all.Add(r); return r; }
 		Vector2 force;
 		public Vector2 velocity { get; set; }
 		public float angularVelocity { get; set; }
