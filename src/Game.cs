@@ -393,7 +393,7 @@ public class Game
     }
     
     /// <summary>
-    /// Failure mode skips world teardown because the world was never created. Region file
+    /// Failure mode skips world and registry teardown because neither was created. Region file
     /// references are cleared in every mode.
     /// </summary>
     public void Shutdown()
@@ -416,12 +416,13 @@ public class Game
             Zone = null;
             Player = null;
             OtherPlayers.Clear();
+            Items.Shutdown();
+            Blocks.Shutdown();
+            Biome.Registry.Close();
         }
 
         RegionFileManager.ClearRegionFileReferences();
 
-        Items.Shutdown();
-        Blocks.Shutdown();
         instance = null;
         if (GameConfig.LoadedFromMenu)
         {

@@ -36,9 +36,8 @@ public class MultiPlayerMenu : MonoBehaviour
 
     public void ChangePort(string enteredPort)
     {
-        // The port parses as a signed short, so values above 32767 fail and keep the previous
-        // port.
-        if (enteredPort != "" && short.TryParse(enteredPort, out short port))
+        // A port that does not parse as 0-65535 keeps the previous port.
+        if (enteredPort != "" && ushort.TryParse(enteredPort, out ushort port))
             GameConfig.Port = port;
     }
 }

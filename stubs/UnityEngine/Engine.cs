@@ -324,7 +324,7 @@ namespace UnityEngine
 		/// <summary>Host side: presses or releases a button, key ("escape", "Alpha1") or mouse button ("mouse0").</summary>
 		public static void Set(string name, bool pressed)
 		{
-			name = Norm(name);
+			name = Key(name);
 			if (pressed && held.Add(name)) down.Add(name);
 			if (!pressed && held.Remove(name)) up.Add(name);
 		}

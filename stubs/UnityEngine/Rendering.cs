@@ -236,9 +236,10 @@ namespace UnityEngine
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public Rect pixelRect { get; set; }
-		public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
-		public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
+		Rect? pixelRectValue;
+		public Rect pixelRect { get => pixelRectValue ?? new Rect(0, 0, targetTexture != null ? targetTexture.width : Screen.width, targetTexture != null ? targetTexture.height : Screen.height); set => pixelRectValue = value; }
+		public int pixelWidth => (int)pixelRect.width;
+		public int pixelHeight => (int)pixelRect.height;
 		public float aspect => (float)pixelWidth / pixelHeight;
 		float UnitsPerPixel => orthographicSize * 2 / pixelHeight;
 		public Vector3 WorldToScreenPoint(Vector3 p)

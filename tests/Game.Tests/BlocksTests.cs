@@ -4,14 +4,12 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-[Collection("Game")]
-public class BlocksTests
+public class BlocksTests : HostTest
 {
 	[Fact]
 	public void PlacedBlockReadsBackAndIsMeshed()
 	{
-		typeof(Game).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Host.Run(new Host.Options { Frames = 1, DataPath = NBTTests.NewDir(), DontLoad = true }, new List<(int, string[])>());
+		Start("MainScene", 1);
 		// Blocks.Init built each block of the data with the class its "type" names.
 		Assert.IsType<BlockSlope>(Block.Registry["slope_dirt"]);
 		Assert.IsType<BlockCampFire>(Block.Registry["campfire"]);

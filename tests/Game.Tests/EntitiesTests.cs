@@ -6,39 +6,12 @@ using Xunit;
 /// <summary>
 /// The player with the starter kit in a standalone world started by the host (MainScene).
 /// </summary>
-[Collection("Game")]
-public class EntitiesTests
+public class EntitiesTests : HostTest
 {
 	static EntityPlayer Start()
 	{
-		// Game is one per process: each test starts a fresh one.
-		typeof(Game).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Host.Run(new Host.Options { DataPath = NBTTests.NewDir(), Frames = 300, DontLoad = true }, new List<(int, string[])>());
+		Start("MainScene", 300);
 		return Game.Instance.Player;
-	}
-
-	static void Frames(int n) => PlayerLoop.Run(n);
-
-	static void Tap(string button)
-	{
-		Input.Set(button, true);
-		Frames(1);
-		Input.Set(button, false);
-		Frames(3);
-	}
-
-	static void Hold(string button, int frames)
-	{
-		Input.Set(button, true);
-		Frames(frames);
-		Input.Set(button, false);
-		Frames(3);
-	}
-
-	static void Aim(Vector2 world)
-	{
-		Vector2 screen = Camera.main.WorldToScreenPoint(world);
-		Input.mousePosition = new Vector2(screen.x / GameScreen.Scale.x, screen.y / GameScreen.Scale.y);
 	}
 
 	static BlockPos Ground(EntityPlayer p, int dx)
@@ -71,7 +44,7 @@ public class EntitiesTests
 		EntityPlayer p = Start();
 		BlockPos ground = Ground(p, 1);
 		Tap("Alpha2");
-		Aim(ground.Vector2 + new Vector2(0.5f, 0.5f));
+		Aim(ground.Vector2);
 		Hold("primary", 900);
 		Assert.Equal(Blocks.AIR, p.World.GetBlockState(ground));
 		Assert.NotNull(Spawned<EntityItem>(p));
@@ -82,10 +55,10 @@ public class EntitiesTests
 	{
 		EntityPlayer p = Start();
 		BlockPos ground = Ground(p, 2);
-		Aim(ground.Vector2 + new Vector2(0.5f, 0.5f));
+		Aim(ground.Vector2);
 		Tap("grab");
 		BlockPos above = ground.Up();
-		Aim(above.Vector2 + new Vector2(0.5f, 0.5f));
+		Aim(above.Vector2);
 		Hold("primary", 6);
 		Assert.Equal(p.World.GetBlockState(ground).Block, p.World.GetBlockState(above).Block);
 	}

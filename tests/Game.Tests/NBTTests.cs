@@ -3,13 +3,6 @@ using Xunit;
 
 public class NBTTests
 {
-	internal static string NewDir()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	[Theory]
 	[InlineData(NBTCompressionType.zlib)]
 	[InlineData(NBTCompressionType.gzip)]
@@ -50,7 +43,7 @@ public class NBTTests
 	[Fact]
 	public void LevelDataSavesRegistryIdsAddedThroughGetters()
 	{
-		string dir = NewDir();
+		string dir = HostTest.NewDir();
 		LevelData level = new LevelData(dir);
 		NBTCompound entry = new NBTCompound();
 		entry.String("K", "stone");

@@ -6,7 +6,7 @@ public class RegionFileTests
 	[Fact]
 	public void RegionFileChunkRoundTrips()
 	{
-		string dir = NBTTests.NewDir();
+		string dir = HostTest.NewDir();
 		ChunkPos pos = new ChunkPos(-1, 33);
 		long[] blocks = new long[256];
 		for (int i = 0; i < blocks.Length; i++)

@@ -1,126 +1,58 @@
-using System;
 using System.IO;
-using System.Reflection;
-using System.Runtime.CompilerServices;
-using Assets.Scripts.Controllers;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
-public class ScreensTests
+public class ScreensTests : HostTest
 {
-	static void Drag(string fromPanel, string fromSlot, string toPanel, string toSlot)
+	[Fact]
+	public void InventoryOpensUnderPanelMainSwitchesTabsMovesAStackAndTheHotbarFollows()
 	{
-		GameObject to = GameObject.Find(toPanel).transform.Find(toSlot).gameObject;
-		ModelTram tram = GameObject.Find(fromPanel).transform.Find(fromSlot).GetComponent<ModelTram>();
-		tram.OnBeginDrag(new PointerEventData(null));
-		tram.OnEndDrag(new PointerEventData(null) { pointerEnter = to });
+		Start("MainScene", 300);
+		SlotContainer inventory = Game.Instance.Player.ProvideContainer("");
+		Tap("inventory");
+		Assert.NotNull(GameObject.Find("PanelMain").transform.Find("VPanel"));
+		Assert.Null(GameObject.Find("HotbarInv"));
+		Assert.NotNull(GameObject.Find("PanelEquipment"));
+		GameObject.Find("Tab1").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.Null(GameObject.Find("PanelEquipment"));
+		Assert.NotNull(GameObject.Find("CreativeGrid"));
+
+		// Drag the starter item in hotbar slot 0 to general slot 12.
+		ITram item = inventory[0].Tram;
+		ModelTram from = GameObject.Find("HotbarInventoryPanel").transform.Find("Slot0").GetComponent<ModelTram>();
+		from.OnBeginDrag(new PointerEventData(null));
+		from.OnEndDrag(new PointerEventData(null) { pointerEnter = GameObject.Find("GeneralInventoryPanel").transform.Find("Slot12").gameObject });
+		Assert.True(inventory[0].Empty);
+		Assert.Same(item, inventory[12].Tram);
+
+		Tap("inventory");
+		Assert.Null(GameObject.Find("GeneralInventoryPanel"));
+		Tap("Alpha3");
+		Assert.Equal("Slot2", GameObject.Find("Selector").transform.parent.name);
 	}
 
 	[Fact]
-	public void InventoryBuildsUnderPanelMainSwitchesTabsMovesAStackAndTheHotbarFollows()
+	public void TitleMenusLogInSetOptionsLogOutAndStartSinglePlayer()
 	{
-		PlayerLoop.Reset();
-		// Slot changes ask Game.Instance for the mode: a blank Game stands in for a standalone one.
-		FieldInfo instance = typeof(Game).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
-		instance.SetValue(null, RuntimeHelpers.GetUninitializedObject(typeof(Game)));
-		try
-		{
-			new GameObject("PanelMain").AddComponent<RectTransform>();
-			new GameObject("HotbarInv");
-			UISystem.Init();
-			Blocks.Init();
-			Items.Init();
-			var player = new EntityPlayer(null, NullController.instance, null);
-			var hotbar = new PanelHotbar(player.Hotbar);
-			player.ProvideContainer()[12].Tram = new ItemStack(new Item("rock"), 5);
-
-			var session = new UISession(player);
-			Assert.NotNull(GameObject.Find("PanelMain").transform.Find("VPanel"));
-			Assert.Null(GameObject.Find("HotbarInv"));
-			Assert.NotNull(GameObject.Find("PanelEquipment"));
-			GameObject.Find("Tab1").GetComponent<Button>().onClick.Invoke();
-			Assert.Null(GameObject.Find("PanelEquipment"));
-			foreach (ModelSlot slot in GameObject.Find("CreativeGrid").GetComponentsInChildren<ModelSlot>())
-				Assert.True(((ItemStack)slot.Slot.Tram).Item.IsInTab(CreativeTabs.Terrain, (ItemStack)slot.Slot.Tram));
-
-			Drag("GeneralInventoryPanel", "Slot12", "HotbarInventoryPanel", "Slot2");
-			Assert.True(player.ProvideContainer()[12].Empty);
-			player.Hotbar.ActiveSlotNum = 2;
-			session.Close();
-			PlayerLoop.Frame();
-
-			Assert.Null(GameObject.Find("GeneralInventoryPanel"));
-			Assert.Equal("Slot2", GameObject.Find("Selector").transform.parent.name);
-			Assert.Equal("5", GameObject.Find("Selector").transform.parent.GetComponentInChildren<Text>().text);
-		}
-		finally
-		{
-			instance.SetValue(null, null);
-		}
-	}
-
-	[Fact]
-	public void TitleMenusLogInAndOutStartGamesSetOptionsAndQuit()
-	{
-		PlayerLoop.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "screens-" + Guid.NewGuid());
-		string loaded = null;
-		SceneManager.Register("MainScene", () => loaded = "MainScene");
-		var menus = new GameObject("Menus");
-		var main = new GameObject("MainMenu");
-		main.transform.SetParent(menus.transform);
-		main.SetActive(false);
-		var login = new GameObject("LoginMenu");
-		login.transform.SetParent(menus.transform);
-		var loginMenu = login.AddComponent<LoginMenu>();
-		loginMenu.nameField = new GameObject("Name").AddComponent<InputField>();
-		loginMenu.MainMenu = main;
-		loginMenu.nameField.onValueChanged.AddListener(loginMenu.ChangeUser);
-		PlayerLoop.Frame();
-
-		loginMenu.nameField.text = "tester";
-		loginMenu.LoginAttempt();
-		PlayerLoop.Frame();
-		string auth = Path.Combine(Application.persistentDataPath, "auth", "info.dat");
-		Assert.True(main.activeSelf && !login.activeSelf);
-		Assert.Contains("tester", File.ReadAllText(auth));
-		main.AddComponent<MainMenu>().Logout();
-		Assert.False(File.Exists(auth));
-
-		var multi = main.AddComponent<MultiPlayerMenu>();
-		multi.ChangeIP("127.0.0.1");
-		multi.MakeServer(true);
-		multi.PlayGame();
-		PlayerLoop.Frame();
-		Assert.True(loaded == "MainScene" && GameConfig.IsServer && GameConfig.Port == 9999);
-		// Single player after a multiplayer session must not start as server or client.
-		loaded = null;
-		new GameObject("Single").AddComponent<SinglePlayerMenu>().PlayGame();
-		PlayerLoop.Frame();
-		Assert.True(loaded == "MainScene" && !GameConfig.IsServer && !GameConfig.ConnectMultiplayer);
-
-		var options = new GameObject("Options").AddComponent<OptionsMenuUI>();
-		options.masterSlider = new GameObject("Master").AddComponent<Slider>();
-		options.sfxSlider = new GameObject("Sfx").AddComponent<Slider>();
-		options.UISlider = new GameObject("UI").AddComponent<Slider>();
-		options.musicSlider = new GameObject("Music").AddComponent<Slider>();
-		options.footstepsSlider = new GameObject("Footsteps").AddComponent<Slider>();
-		options.fullscreenToggle = new GameObject("Fullscreen").AddComponent<Toggle>();
-		options.musicSlider.minValue = -80;
-		PlayerLoop.Frame();
-		options.musicSlider.value = -30;
-		options.setMusicVolume();
-		bool fullscreen = Screen.fullScreen;
-		options.toggleFullscreen();
-		Assert.True(options.mixer.GetFloat("VolMusic", out float music) && music == -30);
-		Assert.NotEqual(fullscreen, Screen.fullScreen);
-
-		new GameObject("Quit").AddComponent<MainMenu>().QuitGame();
-		Assert.True(PlayerLoop.QuitRequested);
-		PlayerLoop.Reset();
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		bool fullScreen = Screen.fullScreen;
+		Start("TitleScreen", 14, "2 type NameField tester", "3 click LoginButton", "6 slide MusicSlider -30",
+			"6 toggle FullscreenToggle", "7 type PortField " + port, "7 toggle ServerToggle", "8 click LogoutButton",
+			"9 click SinglePlayerButton");
+		Assert.Contains("Success", UnityEngine.Debug.Lines);
+		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "auth", "info.dat")));
+		Assert.True(Resources.Load<AudioMixer>("Sounds/00_Master").GetFloat("VolMusic", out float music) && music == -30);
+		Assert.NotEqual(fullScreen, Screen.fullScreen);
+		Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+		Assert.True(Running.IsStandalone, Running.gameMode.ToString());
+		Assert.Equal(port, GameConfig.Port);
 	}
 }

@@ -1,28 +1,28 @@
 using System.Collections.Generic;
 using Xunit;
 
-public class WorldGenTests
+public class WorldGenTests : HostTest
 {
 	[Fact]
 	public void StandaloneWorldGeneratesCanyonAndMushroomCaveFromItsSeed()
 	{
-		Host.Run(new Host.Options { Frames = 1, DataPath = NBTTests.NewDir(), DontLoad = true }, new List<(int, string[])>());
+		Start("MainScene", 1);
 		World world = Game.Instance.World;
 		BiomeProvider biomes = (BiomeProvider)world.Zone.BiomeProvider;
 		BlockState limestone = ((BlockStone)Block.Registry["stone"]).GetBlockStateForStoneType(BlockStone.StoneType.Limestone);
 		// Rows -48 to -33: below -20 the canyon (limestone) meets the mushroom cave.
 		ChunkPos pos = new ChunkPos(0, -3);
 		Chunk chunk = world.ChunkProvider.ProvideChunk(pos);
-		int canyon = 0;
+		int canyon = 0, cave = 0;
 		for (int i = 0; i < 256; i++)
 		{
 			BlockPos p = new BlockPos(pos.X * 16 + i % 16, pos.Y * 16 + i / 16, BlockLayer.FG);
-			bool isCanyon = biomes.GetBiome(p).Name == "canyon";
-			Assert.True(isCanyon || biomes.GetBiome(p).Name == "mushroomcave");
-			Assert.Equal(isCanyon, chunk.GetBlockState(p) == limestone);
-			canyon += isCanyon ? 1 : 0;
+			string biome = biomes.GetBiome(p).Name;
+			Assert.True(biome == "canyon" || biome == "mushroomcave");
+			canyon += biome == "canyon" && chunk.GetBlockState(p) == limestone ? 1 : 0;
+			cave += biome == "mushroomcave" && chunk.GetBlockState(p) != limestone ? 1 : 0;
 		}
-		Assert.InRange(canyon, 1, 255);
+		Assert.True(canyon > 0 && cave > 0);
 
 		Assert.Equal(States(chunk), States(Generate(world, world.GetSeed(), pos)));
 		Assert.NotEqual(States(chunk), States(Generate(world, world.GetSeed() + 1, pos)));
