@@ -37,6 +37,7 @@ public static class Host
 		catch (Exception e) { Console.Error.WriteLine(e.Message); Console.Error.WriteLine(Usage); return 2; }
 		List<(int frame, string[] words)> script = o.InputScript == null ? new List<(int, string[])>() : ReadScript(File.ReadAllLines(o.InputScript));
 		Run(o, script);
+		if (!PlayerLoop.QuitRequested) Report();
 		return 0;
 	}
 
@@ -96,7 +97,6 @@ public static class Host
 			foreach ((int f, string[] words) in script.Where(s => s.frame == frame)) Apply(words, release);
 		});
 		Console.WriteLine($"host: {run} frames run, quit {(PlayerLoop.QuitRequested ? "requested" : "not requested")}");
-		if (!PlayerLoop.QuitRequested) Report();
 		return run;
 	}
 
@@ -140,9 +140,15 @@ public static class Host
 		{
 			Game g = Game.Instance;
 			Console.WriteLine($"report: mode {g.gameMode}, ticks {g.Ticks}");
+			GameObject chat = GameObject.Find("ChatContent");
+			if (chat != null)
+				Console.WriteLine("report: chat " + string.Join(" | ", chat.GetComponentsInChildren<Text>().Select(t => t.text)));
 			EntityPlayer p = g.Player;
 			if (p != null)
+			{
 				Console.WriteLine($"report: player {p.Position} velocity {p.Velocity} state {p.StateComponent.CurrentStateType} slot {p.Hotbar.ActiveSlotNum} health {p.HealthComponent.Health:F2} frost {p.HealthComponent.Frost:F2}");
+				Console.WriteLine($"report: block under the player {g.World.GetBlockState(p.BlockPos.Down(2)).Block.Name}, other players {g.OtherPlayers.Count} ({string.Join(", ", g.OtherPlayers.Values.Select(o => o.UserName))}), entities {g.World.GetEntities<EntityBase>().Count}");
+			}
 		}
 		else if (scene == "TitleScreen")
 		{

@@ -376,9 +376,10 @@ public class MultiplayerClient
                 state.SocketBuffer = new byte[ConnectionState.BufferSize];
             }
         }
-        catch (SocketException)
+        catch (SocketException e) when (e.SocketErrorCode != SocketError.OperationAborted)
         {
-            // Any socket error ends the application.
+            // Any socket error ends the application, except the abort of this read when Shutdown
+            // closes the socket.
             UnityEngine.Application.Quit();
         }
         catch (Exception ex)

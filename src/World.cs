@@ -134,11 +134,11 @@ public class World
     /// </summary>
     private void HandleUnloadedEntities()
     {
-        // Removal models are taken down first; Except then rebuilds the list without the queued
-        // entities.
+        // Removal models are taken down first, once per entity even if it was queued twice (a
+        // player who left is queued again by Close); Except then rebuilds the list without them.
         if (unloadedEntityList.Count > 0)
         {
-            foreach (var entityBase in unloadedEntityList)
+            foreach (var entityBase in unloadedEntityList.Distinct())
             {
                 entityBase.RemoveModel();
             }

@@ -187,6 +187,7 @@ namespace UnityEngine
 			List<Collider2D> own = Own.ToList();
 			if (own.Count == 0 || bodyType == RigidbodyType2D.Kinematic) { position += move; return; }
 			List<Collider2D> solids = Collider2D.all.Where(c => c.Live && !c.isTrigger && c.attachedRigidbody != this && !Physics2D.IgnoresLayers(gameObject.layer, c.gameObject.layer)).ToList();
+			Depenetrate(own, solids);
 			for (int axis = 0; axis < 2; axis++)
 			{
 				float d = move[axis];
@@ -210,6 +211,21 @@ namespace UnityEngine
 				Vector2 p = position;
 				p[axis] += d;
 				position = p;
+			}
+		}
+
+		/// <summary>A body placed inside a solid is pushed out the shortest way, as a physics engine resolves overlaps.</summary>
+		void Depenetrate(List<Collider2D> own, List<Collider2D> solids)
+		{
+			foreach (Collider2D s in solids)
+			{
+				if (s.usedByEffector && s.GetComponent<PlatformEffector2D>() != null) continue;
+				Bounds body = Union(own), b = s.bounds;
+				if (!Physics2D.Overlaps(body, b)) continue;
+				float up = b.max.y - body.min.y, down = body.max.y - b.min.y, right = b.max.x - body.min.x, left = body.max.x - b.min.x;
+				float least = Math.Min(Math.Min(up, down), Math.Min(right, left));
+				Vector2 push = least == up ? new Vector2(0, up) : least == down ? new Vector2(0, -down) : least == right ? new Vector2(right, 0) : new Vector2(-left, 0);
+				position += push;
 			}
 		}
 

@@ -46,7 +46,7 @@ public abstract class HostTest : IDisposable
 		Input.mousePosition = new Vector2(screen.x / GameScreen.Scale.x, screen.y / GameScreen.Scale.y);
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		if (Running != null)
 		{

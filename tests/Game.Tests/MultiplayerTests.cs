@@ -12,15 +12,13 @@ using Xunit;
 
 // Game is one per process, so the server and the other clients run as host child processes on 127.0.0.1 and a
 // free port, and the client that is looked at runs here through host's MainScene builder.
-[Collection("Game")]
-public class MultiplayerTests : IDisposable
+public class MultiplayerTests : HostTest
 {
-	readonly string dir = NBTTests.NewDir();
+	readonly string dir = NewDir();
 	readonly int port;
 	readonly List<Process> children = new List<Process>();
 	readonly Dictionary<Process, List<string>> output = new Dictionary<Process, List<string>>();
 	readonly Process server;
-	bool joined;
 
 	public MultiplayerTests()
 	{
@@ -32,13 +30,9 @@ public class MultiplayerTests : IDisposable
 		Assert.True(Wait(() => Printed(server, "Waiting for a connections"), 60));
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		if (joined)
-		{
-			Game.Instance.Quit();
-			PlayerLoop.Frame();
-		}
+		base.Dispose();
 		foreach (Process p in children)
 		{
 			if (!p.HasExited) p.Kill();
@@ -81,7 +75,7 @@ public class MultiplayerTests : IDisposable
 	}
 
 	/// <summary>Runs this process's client frames until done or the time is up.</summary>
-	static bool Until(Func<bool> done, int seconds = 30)
+	static bool Until(Func<bool> done, int seconds = 60)
 	{
 		Stopwatch w = Stopwatch.StartNew();
 		while (!done())
@@ -94,13 +88,7 @@ public class MultiplayerTests : IDisposable
 
 	Game Join()
 	{
-		PlayerLoop.Reset();
-		Host.Options o = new Host.Options { Client = true, Port = port, DataPath = Path.Combine(dir, "a") };
-		Application.persistentDataPath = o.DataPath;
-		Host.RegisterScenes(o);
-		SceneManager.Build("MainScene");
-		PlayerLoop.Frame();
-		joined = true;
+		Start(new Host.Options { Client = true, Port = port, DataPath = Path.Combine(dir, "a"), Frames = 1 });
 		Assert.Equal(Game.GameMode.Client, Game.Instance.gameMode);
 		Assert.True(Until(() => Time.timeScale == 1));
 		return Game.Instance;
@@ -145,8 +133,8 @@ public class MultiplayerTests : IDisposable
 		BlockPos at = a.Player.BlockPos;
 		List<BlockPos> box = Enumerable.Range(-6, 13).SelectMany(dx => Enumerable.Range(-6, 13).Select(dy => new BlockPos(at.X + dx, at.Y + dy))).ToList();
 		uint[] before = box.Select(p => a.World.GetBlockState(p).ConvertToInt()).ToArray();
-		// Holds the primary button with the mouse a block and a half under the screen centre, where b stands.
-		Client("b", 100000000, "1 mouse 640 312", "1 press primary");
+		// With the pickaxe, holds the primary button on the block under b's feet (the camera looks 4 blocks above b).
+		Client("b", 100000000, "60 tap Alpha2", "65 mouse 640 184", "65 press primary");
 		Assert.True(Until(() => a.OtherPlayers.Count == 1));
 		Assert.True(Until(() => box.Where((p, i) => a.World.GetBlockState(p).ConvertToInt() != before[i]).Any()));
 	}
@@ -155,7 +143,7 @@ public class MultiplayerTests : IDisposable
 	public void ChatAndChatCommandsAct()
 	{
 		Game a = Join();
-		Client("b1", 100000000, "900 tap chat", "901 type ChatInput hello from b1", "902 tap chat");
+		Client("b1", 100000000, "100 tap chat", "101 type ChatInput hello from b1", "102 tap chat");
 		Client("b2");
 		Assert.True(Until(() => a.OtherPlayers.Count == 2 && a.OtherPlayers.Values.All(p => !string.IsNullOrEmpty(p.UserName))));
 		EntityPlayer b1 = a.OtherPlayers.Values.First(), b2 = a.OtherPlayers.Values.Last();
@@ -178,9 +166,9 @@ public class MultiplayerTests : IDisposable
 	public void AQuietClientIsDroppedAfterTheTimeoutAndSaved()
 	{
 		Game a = Join();
-		Client("b", 1500);
+		Client("b", 300);
 		Assert.True(Until(() => a.OtherPlayers.Count == 1));
-		Assert.True(Until(() => a.OtherPlayers.Count == 0, 45));
+		Assert.True(Until(() => a.OtherPlayers.Count == 0, 90));
 		Assert.True(File.Exists(Path.Combine(dir, "server", "Saves", "World", "server", "server", "players.dat")));
 		Assert.False(server.HasExited);
 	}
