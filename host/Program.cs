@@ -88,6 +88,9 @@ public static class Host
 		Application.persistentDataPath = o.DataPath;
 		Directory.CreateDirectory(o.DataPath);
 		RegisterScenes(o);
+		// The project's physics settings: players pass through lying items, which their detector picks up.
+		Physics2D.IgnoreLayerCollision(LayerHelper.Player, LayerHelper.Item);
+		Physics2D.IgnoreLayerCollision(LayerHelper.Player, LayerHelper.ItemWaiting);
 		SceneManager.Build(o.Scene);
 		List<string> release = new List<string>();
 		int run = PlayerLoop.Run(o.Frames, frame =>
