@@ -214,18 +214,21 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A body placed inside a solid is pushed out the shortest way, as a physics engine resolves overlaps.</summary>
+		/// <summary>
+		/// A body placed inside solids is pushed out the shortest way from the box around all of them, as a physics
+		/// engine resolves overlaps (touching boxes act as one surface).
+		/// </summary>
 		void Depenetrate(List<Collider2D> own, List<Collider2D> solids)
 		{
-			foreach (Collider2D s in solids)
+			for (int pass = 0; pass < 3; pass++)
 			{
-				if (s.usedByEffector && s.GetComponent<PlatformEffector2D>() != null) continue;
-				Bounds body = Union(own), b = s.bounds;
-				if (!Physics2D.Overlaps(body, b)) continue;
+				Bounds body = Union(own);
+				List<Collider2D> inside = solids.Where(s => Physics2D.Overlaps(body, s.bounds) && !(s.usedByEffector && s.GetComponent<PlatformEffector2D>() != null)).ToList();
+				if (inside.Count == 0) return;
+				Bounds b = Union(inside);
 				float up = b.max.y - body.min.y, down = body.max.y - b.min.y, right = b.max.x - body.min.x, left = body.max.x - b.min.x;
 				float least = Math.Min(Math.Min(up, down), Math.Min(right, left));
-				Vector2 push = least == up ? new Vector2(0, up) : least == down ? new Vector2(0, -down) : least == right ? new Vector2(right, 0) : new Vector2(-left, 0);
-				position += push;
+				position += least == up ? new Vector2(0, up) : least == down ? new Vector2(0, -down) : least == right ? new Vector2(right, 0) : new Vector2(-left, 0);
 			}
 		}
 
