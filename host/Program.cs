@@ -25,10 +25,11 @@ public static class Host
 		public string InputScript;
 		public List<string> Chain = new List<string>();
 		public uint Seed;
+		public List<string> Set = new List<string>();
 	}
 
 	public const string Usage = "usage: host [MainScene|TitleScreen|NoiseVisualizer|NoiseTest] [--server] [--client ADDRESS] " +
-		"[--port N] [--data DIR] [--frames N] [--input FILE] [--dont-load] [--chain NoiseDemoA,NoiseDemoB] [--seed N]";
+		"[--port N] [--data DIR] [--frames N] [--input FILE] [--dont-load] [--chain NoiseDemoA,NoiseDemoB] [--seed N] [--set [NoiseDemoA.]field=value]";
 
 	public static int Main(string[] args)
 	{
@@ -58,6 +59,7 @@ public static class Host
 				case "--dont-load": o.DontLoad = true; break;
 				case "--chain": o.Chain = Next().Split(',').ToList(); break;
 				case "--seed": o.Seed = uint.Parse(Next()); break;
+				case "--set": o.Set.Add(Next()); break;
 				default:
 					if (args[i].StartsWith("--")) throw new ArgumentException("unknown option " + args[i]);
 					o.Scene = args[i];
@@ -148,6 +150,8 @@ public static class Host
 			{
 				Console.WriteLine($"report: player {p.Position} velocity {p.Velocity} state {p.StateComponent.CurrentStateType} slot {p.Hotbar.ActiveSlotNum} health {p.HealthComponent.Health:F2} frost {p.HealthComponent.Frost:F2}");
 				Console.WriteLine($"report: block under the player {g.World.GetBlockState(p.BlockPos.Down(2)).Block.Name}, other players {g.OtherPlayers.Count} ({string.Join(", ", g.OtherPlayers.Values.Select(o => o.UserName))}), entities {g.World.GetEntities<EntityBase>().Count}");
+				Texture sheet = p.PlayerModel.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.CompareTag("Player")).Select(r => r.sharedMaterial?.GetTexture("_RealTex")).FirstOrDefault();
+				Console.WriteLine($"report: bars {string.Join(" ", GameObject.Find("HealthContainer")?.GetComponentsInChildren<RectTransform>().Skip(1).Select(r => $"{r.name}={r.sizeDelta.x}") ?? new string[0])}, player sheet {(sheet == null ? "none" : $"{sheet.width}x{sheet.height}{(sheet == p.PlayerModel.RealTexture ? " baked" : "")}")}");
 			}
 		}
 		else if (scene == "TitleScreen")
@@ -302,6 +306,19 @@ public static class Host
 		{
 			Type t = demos.FirstOrDefault(d => d.Name == name) ?? throw new ArgumentException("no noise demo " + name + "; one of: " + string.Join(", ", demos.Select(d => d.Name)));
 			visualizer.noiseDemos.Add((NoiseDemo)g.AddComponent(t));
+		}
+		// Inspector values: a field of the named demo (or of every demo having it) is set; a value naming a demo in the
+		// chain links that component. Frequency is 1 unless set, since the fields' 0 samples one point for the whole picture.
+		foreach (string set in o.Set.Prepend("frequency=1"))
+		{
+			string[] kv = set.Split('=', 2), name = kv[0].Split('.');
+			foreach (NoiseDemo d in visualizer.noiseDemos.Where(d => name.Length == 1 || d.GetType().Name == name[0]))
+			{
+				System.Reflection.FieldInfo f = d.GetType().GetField(name[^1]);
+				if (f == null) continue;
+				f.SetValue(d, typeof(NoiseDemo).IsAssignableFrom(f.FieldType) ? visualizer.noiseDemos.First(x => x.GetType().Name == kv[1])
+					: f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class NoiseDemoCombinerTwoInputs : NoiseDemo
     public override NoiseBase Run()
     {
         // Ignores the incoming stage, so any earlier stages are dropped. src and dst must both be
-        // set. MulAboveZero is not listed and falls to Add.
+        // set.
         switch (this.combineMode)
         {
             case CombineMode.Add:
@@ -35,6 +35,8 @@ public class NoiseDemoCombinerTwoInputs : NoiseDemo
                 return (NoiseBase) new Max(this.src.Run(), this.dst.Run());
             case CombineMode.Mul:
                 return (NoiseBase) new Mul(this.src.Run(), this.dst.Run());
+            case CombineMode.MulAboveZero:
+                return (NoiseBase) new MulAboveZero(this.src.Run(), this.dst.Run());
             case CombineMode.Sub:
                 return (NoiseBase) new Sub(this.src.Run(), this.dst.Run());
             case CombineMode.Overlay:

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -104,6 +105,7 @@ public class EntitiesTests : HostTest
 		EntityPlayer p = Start();
 		Frames(60);
 		Assert.Equal(256, p.PlayerModel.RealTexture.width);
+		Assert.All(p.PlayerModel.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.CompareTag("Player")), r => Assert.Same(p.PlayerModel.RealTexture, r.sharedMaterial.GetTexture("_RealTex")));
 	}
 
 	[Fact]
@@ -116,6 +118,9 @@ public class EntitiesTests : HostTest
 		Tap("higher");
 		Input.Set("sneak", false);
 		Assert.Equal(0.05f, p.HealthComponent.Frost, 3);
+		DisplayHealth bars = ((EntityPlayerClient)p).HealthBar;
+		Assert.Equal(90, bars[DisplayHealth.BarType.Health].rectTransform.sizeDelta.x, 3);
+		Assert.Equal(5, bars[DisplayHealth.BarType.Frost].rectTransform.sizeDelta.x, 3);
 	}
 
 	[Fact]
