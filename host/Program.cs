@@ -149,6 +149,9 @@ public static class Host
 				Console.WriteLine($"report: player {p.Position} velocity {p.Velocity} state {p.StateComponent.CurrentStateType} slot {p.Hotbar.ActiveSlotNum} health {p.HealthComponent.Health:F2} frost {p.HealthComponent.Frost:F2}");
 				Console.WriteLine($"report: block under the player {g.World.GetBlockState(p.BlockPos.Down(2)).Block.Name}, other players {g.OtherPlayers.Count} ({string.Join(", ", g.OtherPlayers.Values.Select(o => o.UserName))}), entities {g.World.GetEntities<EntityBase>().Count}");
 			}
+			int Lit(string texture) => ((Texture2D)Shader.GetGlobalTexture(texture)).GetPixels32().Count(c => c.r > 0);
+			Console.WriteLine($"report: night {Shader.GetGlobalFloat("_NightFactor"):F3} sky {UnityEngine.Camera.main.backgroundColor}, lit cells local {Lit("_LightLocalTex")} sky {Lit("_LightSkyTex")}, light debug {g.LightSystem.Debug.Show}, names shown {g.PlayersOrg?.GetComponentsInChildren<NameText>().Length}");
+			Console.WriteLine($"report: notification '{GameObject.Find("Notification").GetComponent<FontObject>().Text}' debug '{GameObject.Find("Debug").GetComponent<FontObject>().Text.Replace("\n", " ")}'");
 		}
 		else if (scene == "TitleScreen")
 		{

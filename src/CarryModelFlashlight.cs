@@ -48,7 +48,9 @@ public class CarryModelFlashlight : CarryModel
 			lightPosition = vector2 + MathHelper.Vector2FromDegrees(num) * 0.5f;
 			if (lightSource.Effect is LightEffectSpotlight lightEffectSpotlight)
 			{
-				lightEffectSpotlight.BeamAngle = num - 180f;
+				// The spotlight angle runs from +y toward +x and points back at the light, so the
+				// aim at num degrees from +x becomes -90 - num.
+				lightEffectSpotlight.BeamAngle = -90f - num;
 			}
 			return result;
 		}
