@@ -156,6 +156,9 @@ public static class Host
 				Texture sheet = p.PlayerModel.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.CompareTag("Player")).Select(r => r.sharedMaterial?.GetTexture("_RealTex")).FirstOrDefault();
 				Console.WriteLine($"report: bars {string.Join(" ", GameObject.Find("HealthContainer")?.GetComponentsInChildren<RectTransform>().Skip(1).Select(r => $"{r.name}={r.sizeDelta.x}") ?? new string[0])}, player sheet {(sheet == null ? "none" : $"{sheet.width}x{sheet.height}{(sheet == p.PlayerModel.RealTexture ? " baked" : "")}")}");
 			}
+			int Lit(string texture) => ((Texture2D)Shader.GetGlobalTexture(texture)).GetPixels32().Count(c => c.r > 0);
+			Console.WriteLine($"report: night {Shader.GetGlobalFloat("_NightFactor"):F3} sky {UnityEngine.Camera.main.backgroundColor}, lit cells local {Lit("_LightLocalTex")} sky {Lit("_LightSkyTex")}, light debug {g.LightSystem.Debug.Show}, names shown {g.PlayersOrg?.GetComponentsInChildren<NameText>().Length}");
+			Console.WriteLine($"report: notification '{GameObject.Find("Notification").GetComponent<FontObject>().Text}' debug '{GameObject.Find("Debug").GetComponent<FontObject>().Text.Replace("\n", " ")}'");
 		}
 		else if (scene == "TitleScreen")
 		{
