@@ -120,6 +120,7 @@ public static class Host
 			case "slide": Find<Slider>(arg).value = float.Parse(rest); break;
 			case "toggle": Toggle t = Find<Toggle>(arg); t.isOn = !t.isOn; break;
 			case "report": Report(); break;
+			case "give": Game.Instance.Player.ProvideContainer()[int.Parse(arg)].Tram = new ItemStack(Item.Registry[rest], 1); break;
 			default: Console.WriteLine("host: unknown input command " + w[0]); break;
 		}
 	}
@@ -148,6 +149,8 @@ public static class Host
 			{
 				Console.WriteLine($"report: player {p.Position} velocity {p.Velocity} state {p.StateComponent.CurrentStateType} slot {p.Hotbar.ActiveSlotNum} health {p.HealthComponent.Health:F2} frost {p.HealthComponent.Frost:F2}");
 				Console.WriteLine($"report: block under the player {g.World.GetBlockState(p.BlockPos.Down(2)).Block.Name}, other players {g.OtherPlayers.Count} ({string.Join(", ", g.OtherPlayers.Values.Select(o => o.UserName))}), entities {g.World.GetEntities<EntityBase>().Count}");
+				Console.WriteLine($"report: holding {p.Hotbar.GetActiveItemStack()}");
+				if (!string.IsNullOrEmpty(g.Notification.Text)) Console.WriteLine("report: notification " + g.Notification.Text.Trim().Replace("\n", " | "));
 			}
 		}
 		else if (scene == "TitleScreen")
