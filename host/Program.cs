@@ -125,6 +125,7 @@ public static class Host
 			case "slide": Find<Slider>(arg).value = float.Parse(rest); break;
 			case "toggle": Toggle t = Find<Toggle>(arg); t.isOn = !t.isOn; break;
 			case "report": Report(); break;
+			case "give": Game.Instance.Player.ProvideContainer()[int.Parse(arg)].Tram = new ItemStack(Item.Registry[rest], 1); break;
 			default: Console.WriteLine("host: unknown input command " + w[0]); break;
 		}
 	}
@@ -155,6 +156,7 @@ public static class Host
 				Console.WriteLine($"report: block under the player {g.World.GetBlockState(p.BlockPos.Down(2)).Block.Name}, other players {g.OtherPlayers.Count} ({string.Join(", ", g.OtherPlayers.Values.Select(o => o.UserName))}), entities {g.World.GetEntities<EntityBase>().Count}");
 				Texture sheet = p.PlayerModel.GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.CompareTag("Player")).Select(r => r.sharedMaterial?.GetTexture("_RealTex")).FirstOrDefault();
 				Console.WriteLine($"report: bars {string.Join(" ", GameObject.Find("HealthContainer")?.GetComponentsInChildren<RectTransform>().Skip(1).Select(r => $"{r.name}={r.sizeDelta.x}") ?? new string[0])}, player sheet {(sheet == null ? "none" : $"{sheet.width}x{sheet.height}{(sheet == p.PlayerModel.RealTexture ? " baked" : "")}")}");
+				Console.WriteLine($"report: holding {p.Hotbar.GetActiveItemStack()}");
 			}
 			int Lit(string texture) => ((Texture2D)Shader.GetGlobalTexture(texture)).GetPixels32().Count(c => c.r > 0);
 			Console.WriteLine($"report: night {Shader.GetGlobalFloat("_NightFactor"):F3} sky {UnityEngine.Camera.main.backgroundColor}, lit cells local {Lit("_LightLocalTex")} sky {Lit("_LightSkyTex")}, light debug {g.LightSystem.Debug.Show}, names shown {g.PlayersOrg?.GetComponentsInChildren<NameText>().Length}");
