@@ -90,9 +90,11 @@ public static class Host
 		Application.persistentDataPath = o.DataPath;
 		Directory.CreateDirectory(o.DataPath);
 		RegisterScenes(o);
-		// The project's physics settings: players pass through lying items, which their detector picks up.
+		// The project's physics settings: players pass through lying items, and the item detector (on the item
+		// layer) meets an item only once it has left the waiting layer.
 		Physics2D.IgnoreLayerCollision(LayerHelper.Player, LayerHelper.Item);
 		Physics2D.IgnoreLayerCollision(LayerHelper.Player, LayerHelper.ItemWaiting);
+		Physics2D.IgnoreLayerCollision(LayerHelper.Item, LayerHelper.ItemWaiting);
 		SceneManager.Build(o.Scene);
 		List<string> release = new List<string>();
 		int run = PlayerLoop.Run(o.Frames, frame =>

@@ -120,7 +120,7 @@ public static class ModelDictionary
         CircleCollider2D detector = Child(prefab.transform, "ItemDetector", typeof(ItemDetector), typeof(CircleCollider2D)).GetComponent<CircleCollider2D>();
         detector.radius = 1f;
         detector.isTrigger = true;
-        detector.gameObject.layer = LayerHelper.Player;
+        detector.gameObject.layer = LayerHelper.Item;
     }
 
     /// <summary>

@@ -206,6 +206,12 @@ namespace UnityEngine
 				{
 					Vector2 v = velocity;
 					v[axis] = 0;
+					// Resting on a surface, sliding slows by friction (the collider's material, else Unity's 0.4).
+					if (axis == 1 && move[1] < 0)
+					{
+						float slow = (own[0].sharedMaterial?.friction ?? 0.4f) * Math.Abs(Physics2D.gravity.y * gravityScale) * dt;
+						v.x = Math.Sign(v.x) * Math.Max(0, Math.Abs(v.x) - slow);
+					}
 					velocity = v;
 				}
 				Vector2 p = position;

@@ -46,9 +46,11 @@ public class EntitiesTests : HostTest
 		BlockPos ground = Ground(p, 1);
 		Tap("Alpha2");
 		Aim(ground.Vector2);
+		string block = p.World.GetBlockState(ground).Block.Name;
 		Hold("primary", 900);
 		Assert.Equal(Blocks.AIR, p.World.GetBlockState(ground));
-		Assert.NotNull(Spawned<EntityItem>(p));
+		// The dropped block item lands by the player, who picks it up.
+		Assert.Contains(Enumerable.Range(0, 50), i => !p.ProvideContainer()[i].Empty && ((ItemStack)p.ProvideContainer()[i].Tram).Item.Name == block);
 	}
 
 	[Fact]
@@ -65,14 +67,20 @@ public class EntitiesTests : HostTest
 	}
 
 	[Fact]
-	public void HotbarKeySelectsAndDropThrowsTheItem()
+	public void HotbarKeySelectsDropThrowsTheItemAndItIsPickedUpAgain()
 	{
 		EntityPlayer p = Start();
 		Tap("Alpha3");
 		Assert.Equal(2, p.Hotbar.ActiveSlotNum);
+		Aim(p.Position + Vector2.down);
 		Tap("drop");
 		Assert.True(p.Hotbar.GetActiveItemStack().Empty);
-		Assert.Equal("flashlight", Spawned<EntityItem>(p).ItemStack.Item.Name);
+		EntityItem item = Spawned<EntityItem>(p);
+		Assert.Equal("flashlight", item.ItemStack.Item.Name);
+		// Pickable after 40 ticks; the detector then takes it back into the inventory.
+		Frames(200);
+		Assert.False(item.Alive);
+		Assert.Contains(Enumerable.Range(0, 50), i => !p.ProvideContainer()[i].Empty && ((ItemStack)p.ProvideContainer()[i].Tram).Item.Name == "flashlight");
 	}
 
 	[Fact]
