@@ -27,14 +27,22 @@ public class EntitiesTests : HostTest
 	static T Spawned<T>(EntityPlayer p) where T : EntityBase => p.World.GetEntities<T>().Find(e => true);
 
 	[Fact]
-	public void WalkAndJumpMoveThePlayer()
+	public void RunSlideCrouchAndJumpMoveThePlayer()
 	{
 		EntityPlayer p = Start();
 		float x = p.Position.x;
 		Input.SetAxis("Horizontal", 1);
 		Frames(60);
-		Input.SetAxis("Horizontal", 0);
+		Assert.Equal(PlayerStateType.Run, p.StateComponent.CurrentStateType);
 		Assert.True(p.Position.x > x + 1);
+		Input.SetAxis("Vertical", -1);
+		Frames(10);
+		Assert.Equal(PlayerStateType.Slide, p.StateComponent.CurrentStateType);
+		Input.SetAxis("Horizontal", 0);
+		Frames(60);
+		Assert.Equal(PlayerStateType.Crouch, p.StateComponent.CurrentStateType);
+		Input.SetAxis("Vertical", 0);
+		Frames(30);
 		Tap("jump");
 		Assert.True(p.Velocity.y > 0);
 	}
