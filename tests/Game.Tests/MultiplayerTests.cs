@@ -82,6 +82,8 @@ public class MultiplayerTests : HostTest
 		{
 			if (w.Elapsed.TotalSeconds > seconds) return false;
 			PlayerLoop.Frame();
+			// Leaves the child processes some of the machine.
+			System.Threading.Thread.Sleep(2);
 		}
 		return true;
 	}
