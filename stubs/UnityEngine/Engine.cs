@@ -39,8 +39,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public static bool Has(Component c, string name) => Find(c.GetType(), name) != null;
-
 		public static object Call(Component c, string name, params object[] args)
 		{
 			MethodInfo m = Find(c.GetType(), name);
@@ -182,11 +180,7 @@ namespace UnityEngine
 			sceneToLoad = null;
 		}
 
-		internal static void QueueDestroy(Object o, float at)
-		{
-			if (at <= Time.time && o is Component && !(o is Transform)) { destroyQueue.Add((o, at)); return; }
-			destroyQueue.Add((o, at));
-		}
+		internal static void QueueDestroy(Object o, float at) => destroyQueue.Add((o, at));
 
 		internal static void DestroyNow(Object o)
 		{
