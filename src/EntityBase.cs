@@ -80,6 +80,7 @@ public class EntityBase
     {
         if (Model != null)
         {
+            Model.AttachToEntity(null);
             Object.Destroy(Model.gameObject);
             Model = null;
         }

@@ -92,13 +92,18 @@ public class EntitiesTests : HostTest
 	}
 
 	[Fact]
-	public void GrenadeIsThrownOnRelease()
+	public void GrenadeIsThrownOnReleaseAndRemovedAfterItsBurst()
 	{
 		EntityPlayer p = Start();
 		Tap("Alpha5");
 		Aim(p.Position + new Vector2(4, 4));
 		Hold("primary", 30);
-		Assert.NotNull(Spawned<EntityGrenade>(p));
+		EntityGrenade grenade = Spawned<EntityGrenade>(p);
+		Assert.NotNull(grenade);
+		int logged = UnityEngine.Debug.Lines.Count;
+		Frames(400);
+		Assert.DoesNotContain(grenade, p.World.GetEntities<EntityGrenade>());
+		Assert.DoesNotContain(UnityEngine.Debug.Lines.Skip(logged), l => l.StartsWith("Exception: "));
 	}
 
 	[Fact]
