@@ -286,11 +286,9 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime => realtimeSinceStartup;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float smoothDeltaTime => deltaTime;
 		internal static bool inFixed;
 		internal static void Reset() { deltaTime = unscaledDeltaTime = fixedTime = time = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; fixedDeltaTime = 0.02f; }
 	}
@@ -312,7 +310,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static Vector2 mouseScrollDelta { get; set; }
 		public static string inputString { get; set; } = "";
-		public static bool anyKey => held.Count > 0;
 		public static bool anyKeyDown => down.Count > 0;
 
 		/// <summary>Host side: presses or releases a button, key ("escape", "Alpha1") or mouse button ("mouse0").</summary>
@@ -330,16 +327,11 @@ namespace UnityEngine
 		static string Key(string k) => Norm(k.StartsWith("Alpha") ? k.Substring(5) : k);
 
 		public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
-		public static float GetAxisRaw(string name) => Math.Sign(GetAxis(name));
 		public static bool GetButton(string name) => held.Contains(Norm(name));
 		public static bool GetButtonDown(string name) => down.Contains(Norm(name));
 		public static bool GetButtonUp(string name) => up.Contains(Norm(name));
-		public static bool GetKey(KeyCode k) => held.Contains(Key(k));
 		public static bool GetKeyDown(KeyCode k) => down.Contains(Key(k));
-		public static bool GetKeyUp(KeyCode k) => up.Contains(Key(k));
-		public static bool GetKey(string k) => held.Contains(Key(k));
 		public static bool GetKeyDown(string k) => down.Contains(Key(k));
-		public static bool GetKeyUp(string k) => up.Contains(Key(k));
 		public static bool GetMouseButton(int b) => held.Contains("mouse" + b);
 		public static bool GetMouseButtonDown(int b) => down.Contains("mouse" + b);
 		public static bool GetMouseButtonUp(int b) => up.Contains("mouse" + b);
@@ -351,12 +343,8 @@ namespace UnityEngine
 	{
 		/// <summary>The data folder; the host sets it.</summary>
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "game-data");
-		public static string dataPath => persistentDataPath;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static void Quit() { Debug.Log("Application.Quit"); PlayerLoop.QuitRequested = true; }
 	}
 
@@ -377,24 +365,17 @@ namespace UnityEngine
 		public static void LogError(object message) => Print("Error: ", message);
 		public static void LogError(object message, Object context) => Print("Error: ", message);
 		public static void LogException(Exception e) => Print("Exception: ", e);
-		public static void LogFormat(string format, params object[] args) => Print("", string.Format(format, args));
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
 	}
-
-	public struct Resolution { public int width, height, refreshRate; }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
 		public static bool fullScreen { get; set; }
-		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
 	public class TextAsset : Object

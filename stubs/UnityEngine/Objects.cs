@@ -8,14 +8,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		string objectName = "";
 		internal bool destroyed;
 		public virtual string name { get => objectName; set => objectName = value; }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
 		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -72,7 +69,6 @@ namespace UnityEngine
 			if (ReferenceEquals(o, null)) return;
 			PlayerLoop.QueueDestroy(o, Time.time + t);
 		}
-		public static void DestroyImmediate(Object o) => PlayerLoop.DestroyNow(o);
 		public static void DontDestroyOnLoad(Object o) { }
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -216,7 +212,6 @@ namespace UnityEngine
 			}
 			return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) => all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 
 		internal static GameObject CloneTree(GameObject original, Transform parent)
 		{
@@ -315,7 +310,6 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
 		public void StopCoroutine(Coroutine c) => PlayerLoop.StopCoroutine(c);
-		public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
 		/// <summary>Starts the named IEnumerator method of this behaviour; StopCoroutine(name) stops it.</summary>
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
@@ -390,7 +384,6 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.AngleAxis(Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg, Vector3.forward); }
 		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.AngleAxis(Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg, Vector3.forward); }
 		public Vector3 forward => rotation * Vector3.forward;
@@ -402,14 +395,9 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public void Translate(Vector3 d) => localPosition += d;
 		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void SetAsLastSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Add(this); } }
-		public void SetAsFirstSibling() { if (parentValue != null) { parentValue.children.Remove(this); parentValue.children.Insert(0, this); } }
-		public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		/// <summary>Finds a child by name, or a path of names ("a/b").</summary>
 		public Transform Find(string path)

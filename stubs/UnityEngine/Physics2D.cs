@@ -10,27 +10,19 @@ namespace UnityEngine
 	public enum ForceMode2D { Force, Impulse }
 	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 	public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode2D { Discrete, Continuous }
 	[Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 	public enum CapsuleDirection2D { Vertical, Horizontal }
 
 	public class PhysicsMaterial2D : Object
 	{
 		public float friction { get; set; } = 0.4f;
-		public float bounciness { get; set; }
 	}
 
 	public struct LayerMask
 	{
-		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
 		public int value;
 		public static implicit operator int(LayerMask m) => m.value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-		/// <summary>Host side: names a user layer.</summary>
-		public static void Define(string name, int layer) => layers[name] = layer;
-		public static int NameToLayer(string name) => layers.TryGetValue(name, out int l) ? l : -1;
-		public static string LayerToName(int layer) => layers.FirstOrDefault(p => p.Value == layer).Key ?? "";
-		public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 	}
 
 	public class Collider2D : Behaviour
@@ -60,8 +52,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool OverlapPoint(Vector2 p) => Live && bounds.Contains(p);
-		public bool IsTouching(Collider2D other) => Physics2D.Overlaps(bounds, other.bounds);
 		public int GetContacts(Collider2D[] results)
 		{
 			int n = 0;
@@ -77,7 +67,6 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
-		public float edgeRadius { get; set; }
 		protected override Vector2 LocalSize => size;
 	}
 
@@ -103,7 +92,6 @@ namespace UnityEngine
 			set { while (paths.Count < value) paths.Add(new Vector2[0]); while (paths.Count > value) paths.RemoveAt(paths.Count - 1); }
 		}
 		public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); paths[index] = points.ToArray(); }
-		public Vector2[] GetPath(int index) => paths[index];
 		IEnumerable<Vector2> Points => paths.SelectMany(p => p);
 		protected override Vector2 LocalSize => Points.Any() ? new Vector2(Points.Max(p => p.x) - Points.Min(p => p.x), Points.Max(p => p.y) - Points.Min(p => p.y)) : Vector2.zero;
 		protected override Vector2 LocalCenter => Points.Any() ? offset + new Vector2((Points.Max(p => p.x) + Points.Min(p => p.x)) / 2, (Points.Max(p => p.y) + Points.Min(p => p.y)) / 2) : offset;
@@ -111,9 +99,7 @@ namespace UnityEngine
 
 	public class PlatformEffector2D : Behaviour
 	{
-		public bool useOneWay { get; set; } = true;
 		public float surfaceArc { get; set; } = 180f;
-		public float rotationalOffset { get; set; }
 	}
 
 	public struct RaycastHit2D
@@ -135,7 +121,6 @@ namespace UnityEngine
 		public GameObject gameObject => collider.gameObject;
 		public Transform transform => collider.transform;
 		public Rigidbody2D rigidbody => collider.attachedRigidbody;
-		public Vector2 relativeVelocity { get; internal set; }
 	}
 
 	public class Rigidbody2D : Component
@@ -145,30 +130,23 @@ namespace UnityEngine
 		internal override object CopyForClone() { Rigidbody2D r = (Rigidbody2D)base.CopyForClone(); all.Add(r); return r; }
 		Vector2 force;
 		public Vector2 velocity { get; set; }
-		public float angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
 		public float gravityScale { get; set; } = 1f;
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool simulated { get; set; } = true;
 		public RigidbodyType2D bodyType { get; set; }
-		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		public bool freezeRotation { get; set; }
 		public RigidbodyConstraints2D constraints { get; set; }
 		public RigidbodyInterpolation2D interpolation { get; set; }
-		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 		public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
 		public Vector2 position { get => transform.position; set => transform.position = value; }
-		public void MovePosition(Vector2 p) => position = p;
 		public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
 		public void AddForce(Vector2 f, ForceMode2D mode)
 		{
 			if (mode == ForceMode2D.Impulse) velocity += f / mass;
 			else force += f;
 		}
-		public void AddTorque(float t) { }
 		public void Sleep() { }
-		public void WakeUp() { }
 
 		IEnumerable<Collider2D> Own => Collider2D.all.Where(c => c.Live && !c.isTrigger && c.attachedRigidbody == this);
 
@@ -262,7 +240,6 @@ namespace UnityEngine
 			if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); }
 			else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
 		}
-		public static bool GetIgnoreLayerCollision(int a, int b) => ignored.Contains((a, b));
 		internal static bool IgnoresLayers(int a, int b) => ignored.Contains((a, b));
 
 		// Axis-aligned bounds in 2D; z is ignored.
@@ -357,6 +334,5 @@ namespace UnityEngine
 				return dx * dx + dy * dy < radius * radius;
 			});
 		}
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = ~0) => Query(layerMask).FirstOrDefault(c => c.bounds.Contains(point));
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RFloat = 18, RGBAFloat = 20 }
 	public enum RenderTextureFormat { ARGB32, Default, RFloat }
 	public enum SpriteMeshType { FullRect, Tight }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Texture : Object
 	{
@@ -38,24 +37,15 @@ namespace UnityEngine
 		int Index(int x, int y) => Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1);
 		public Color GetPixel(int x, int y) => pixels[Index(x, y)];
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-		public Color[] GetPixels() => pixels.Select(p => (Color)p).ToArray();
-		public Color[] GetPixels(int x, int y, int w, int h)
-		{
-			Color[] r = new Color[w * h];
-			for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
-			return r;
-		}
 		public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
 		public void SetPixels(int x, int y, int w, int h, Color[] colors) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
 		public Color32[] GetPixels32() => (Color32[])pixels.Clone();
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public void SetPixels32(int x, int y, int w, int h, Color32[] colors) { for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]); }
-		public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color32[w * h]; return true; }
-		public bool Reinitialize(int w, int h) => Resize(w, h);
 	}
 
 	public struct Matrix4x4
@@ -83,8 +73,6 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
 		public bool Create() => true;
-		public void Release() { }
-		public bool IsCreated() => true;
 	}
 
 	public static class Graphics
@@ -110,10 +98,8 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
 		public static Shader Find(string name) => new Shader { name = name };
-		public static int PropertyToID(string name) => name.GetHashCode();
 		public static void SetGlobalFloat(string name, float v) => globals[name] = v;
 		public static void SetGlobalVector(string name, Vector4 v) => globals[name] = v;
-		public static void SetGlobalColor(string name, Color v) => globals[name] = v;
 		public static void SetGlobalTexture(string name, Texture v) => globals[name] = v;
 		public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out object v) && v is float f ? f : 0;
 		public static Vector4 GetGlobalVector(string name) => globals.TryGetValue(name, out object v) && v is Vector4 f ? f : default;
@@ -124,7 +110,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; }
 		public Material() { }
 		public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
 		public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
@@ -132,13 +117,10 @@ namespace UnityEngine
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetFloat(string n, float v) => values[n] = v;
-		public void SetInt(string n, int v) => values[n] = (float)v;
 		public void SetColor(string n, Color v) => values[n] = v;
-		public void SetVector(string n, Vector4 v) => values[n] = v;
 		public void SetTexture(string n, Texture v) => values[n] = v;
 		public float GetFloat(string n) => values.TryGetValue(n, out object v) && v is float f ? f : 0;
 		public Color GetColor(string n) => values.TryGetValue(n, out object v) && v is Color c ? c : Color.white;
-		public Vector4 GetVector(string n) => values.TryGetValue(n, out object v) && v is Vector4 c ? c : default;
 		public Texture GetTexture(string n) => values.TryGetValue(n, out object v) ? v as Texture : null;
 		public bool HasProperty(string n) => values.ContainsKey(n);
 	}
@@ -151,26 +133,10 @@ namespace UnityEngine
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Vector2[] uv3 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get => colors.Select(c => (Color32)c).ToArray(); set => colors = value.Select(c => (Color)c).ToArray(); }
 		public Vector3[] normals { get; set; } = new Vector3[0];
-		public int subMeshCount { get; set; } = 1;
 		public int vertexCount => vertices.Length;
 		public Bounds bounds { get; set; }
 		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; }
-		public void SetVertices(List<Vector3> v) => vertices = v.ToArray();
-		public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
-		public void SetTriangles(int[] t, int submesh) => triangles = t.ToArray();
-		public void SetUVs(int channel, List<Vector2> u) { if (channel == 0) uv = u.ToArray(); else uv2 = u.ToArray(); }
-		public void SetColors(List<Color> c) => colors = c.ToArray();
-		public void SetColors(List<Color32> c) => colors32 = c.ToArray();
-		public void RecalculateBounds()
-		{
-			if (vertices.Length == 0) { bounds = default; return; }
-			Vector3 min = new Vector3(vertices.Min(v => v.x), vertices.Min(v => v.y)), max = new Vector3(vertices.Max(v => v.x), vertices.Max(v => v.y));
-			bounds = new Bounds((min + max) / 2, max - min);
-		}
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
 	}
 
 	public class Renderer : Component
@@ -180,7 +146,6 @@ namespace UnityEngine
 		public Material material { get => mats[0] ?? (mats[0] = new Material()); set => mats[0] = value; }
 		public Material sharedMaterial { get => mats[0]; set => mats[0] = value; }
 		public Material[] materials { get => mats; set => mats = value; }
-		public Material[] sharedMaterials { get => mats; set => mats = value; }
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingLayerID { get => SortingLayer.NameToID(sortingLayerName); set => sortingLayerName = SortingLayer.IDToName(value); }
 		public int sortingOrder { get; set; }
@@ -196,19 +161,13 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh { get; set; } = new Mesh();
-		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
-
-	public enum SpriteDrawMode { Simple, Sliced, Tiled }
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 		public Vector2 size { get; set; }
-		public SpriteDrawMode drawMode { get; set; }
 		public override Bounds bounds => sprite == null ? base.bounds : new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale));
 	}
 
@@ -229,12 +188,9 @@ namespace UnityEngine
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
 		public Color backgroundColor { get; set; }
-		public CameraClearFlags clearFlags { get; set; }
 		public RenderTexture targetTexture { get; set; }
-		public int cullingMask { get; set; } = -1;
 		public float depth { get; set; }
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 		Rect? pixelRectValue;
 		public Rect pixelRect { get => pixelRectValue ?? new Rect(0, 0, targetTexture != null ? targetTexture.width : Screen.width, targetTexture != null ? targetTexture.height : Screen.height); set => pixelRectValue = value; }
@@ -252,21 +208,14 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3((s.x - pixelWidth / 2f) * UnitsPerPixel + c.x, (s.y - pixelHeight / 2f) * UnitsPerPixel + c.y, s.z + c.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z));
-		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-		public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
 		public void Render() { }
 	}
-
-	public class RuntimeAnimatorController : Object { }
 
 	public struct AnimatorStateInfo
 	{
 		internal string state;
 		public float normalizedTime { get; internal set; }
-		public bool IsName(string name) => state == name;
 		public int fullPathHash => Animator.StringToHash(state ?? "");
-		public int shortNameHash => fullPathHash;
 		public float length => 1f;
 	}
 
@@ -276,7 +225,6 @@ namespace UnityEngine
 		string state = "";
 		float stateTime;
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public string CurrentState => state;
 		static readonly Dictionary<int, string> hashes = new Dictionary<int, string>();
 		public static int StringToHash(string name)
@@ -297,13 +245,11 @@ namespace UnityEngine
 		public void Play(string name, int layer) => Play(name, layer, 0);
 		public void Play(string name, int layer, float normalizedTime) { state = name; stateTime = normalizedTime; }
 		public void SetTrigger(string n) => parameters[n] = true;
-		public void ResetTrigger(string n) => parameters[n] = false;
 		public void SetBool(string n, bool v) => parameters[n] = v;
 		public void SetFloat(string n, float v) => parameters[n] = v;
 		public void SetInteger(string n, int v) => parameters[n] = v;
 		public bool GetBool(string n) => parameters.TryGetValue(n, out object v) && v is bool b && b;
 		public float GetFloat(string n) => parameters.TryGetValue(n, out object v) && v is float f ? f : 0;
-		public int GetInteger(string n) => parameters.TryGetValue(n, out object v) && v is int i ? i : 0;
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state, normalizedTime = stateTime };
 		void Update() => Update(Time.deltaTime);
 	}
@@ -317,18 +263,12 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public float spatialBlend { get; set; }
 		public float time { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
-		public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
-		public void Pause() => isPlaying = false;
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volume) { }
 	}
 
 	public class AudioListener : Behaviour { }
@@ -402,10 +342,8 @@ namespace UnityEngine
 			internal Settings s;
 			public bool enabled { get => s.enabled; set => s.enabled = value; }
 			public MinMaxCurve rateOverTime { get => s.rateOverTime; set => s.rateOverTime = value; }
-			public int burstCount => s.bursts.Count;
 			public Burst GetBurst(int i) => s.bursts[i];
 			public void SetBurst(int i, Burst b) { while (s.bursts.Count <= i) s.bursts.Add(default); s.bursts[i] = b; }
-			public void SetBursts(Burst[] b) { s.bursts.Clear(); s.bursts.AddRange(b); }
 		}
 		public struct EmitParams
 		{
@@ -436,15 +374,12 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-	public class AudioMixerGroup : Object { }
-
 	/// <summary>Keeps the exposed parameters it is given.</summary>
 	public class AudioMixer : Object
 	{
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
 		public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
-		public AudioMixerGroup[] FindMatchingGroups(string path) => new[] { new AudioMixerGroup { name = path } };
 	}
 }
 
@@ -469,7 +404,6 @@ namespace UnityEngine.U2D
 		readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
 		public int spriteCount => sprites.Count;
 		public void Add(Sprite s) => sprites[s.name] = s;
-		public Sprite GetSprite(string name) => sprites.TryGetValue(name, out Sprite s) ? Object.Instantiate(s) : null;
 		public int GetSprites(Sprite[] result)
 		{
 			int i = 0;

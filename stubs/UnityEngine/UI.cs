@@ -17,16 +17,11 @@ namespace UnityEngine
 		public Vector2 offsetMin { get; set; }
 		public Vector2 offsetMax { get; set; }
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-		public enum Axis { Horizontal, Vertical }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) => sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
 		internal void CopyRect(RectTransform o) { sizeDelta = o.sizeDelta; anchorMin = o.anchorMin; anchorMax = o.anchorMax; pivot = o.pivot; offsetMin = o.offsetMin; offsetMax = o.offsetMax; }
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode { get; set; }
-		public Camera worldCamera { get; set; }
 		public string sortingLayerName { get; set; }
 		public int sortingOrder { get; set; }
 	}
@@ -40,16 +35,12 @@ namespace UnityEngine.Events
 	{
 		readonly List<Action> listeners = new List<Action>();
 		public void AddListener(Action a) => listeners.Add(a);
-		public void RemoveListener(Action a) => listeners.Remove(a);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
 	}
 	public class UnityEvent<T>
 	{
 		readonly List<Action<T>> listeners = new List<Action<T>>();
 		public void AddListener(Action<T> a) => listeners.Add(a);
-		public void RemoveListener(Action<T> a) => listeners.Remove(a);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke(T v) { foreach (Action<T> a in listeners.ToArray()) a(v); }
 	}
 }
@@ -71,11 +62,7 @@ namespace UnityEngine.UI
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get; set; }
 		public Type type { get; set; }
-		public bool preserveAspect { get; set; }
-		public float fillAmount { get; set; } = 1;
-		public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
 	}
 
 	public class RawImage : Graphic { public Texture texture { get; set; } }
@@ -83,15 +70,11 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
 		public Font font { get; set; }
-		public TextAnchor alignment { get; set; }
-		public bool supportRichText { get; set; } = true;
 	}
 
 	public class Selectable : UIBehaviour
 	{
-		public bool interactable { get; set; } = true;
 		public virtual void Select() { }
 	}
 
@@ -121,7 +104,6 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(v);
 			}
 		}
-		public void SetValueWithoutNotify(float v) => current = v;
 	}
 
 	public class Toggle : Selectable
@@ -137,20 +119,15 @@ namespace UnityEngine.UI
 	{
 		public class SubmitEvent : UnityEvent<string> { }
 		public class OnChangeEvent : UnityEvent<string> { }
-		public enum ContentType { Standard, Password }
 		string current = "";
 		public string text { get => current; set { current = value ?? ""; onValueChanged.Invoke(current); } }
-		public Text textComponent { get; set; }
 		public Graphic placeholder { get; set; }
-		public int characterLimit { get; set; }
-		public ContentType contentType { get; set; }
 		public bool isFocused { get; private set; }
 		public SubmitEvent onEndEdit { get; } = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
 		public void SetTextWithoutNotify(string v) => current = v ?? "";
 		public override void Select() => isFocused = true;
 		public void ActivateInputField() => isFocused = true;
-		public void DeactivateInputField() => isFocused = false;
 	}
 
 	public class RectOffset
@@ -186,18 +163,9 @@ namespace UnityEngine.UI
 		public int constraintCount { get; set; } = 2;
 	}
 
-	public class ContentSizeFitter : UIBehaviour
-	{
-		public enum FitMode { Unconstrained, MinSize, PreferredSize }
-		public FitMode horizontalFit { get; set; }
-		public FitMode verticalFit { get; set; }
-	}
+	public class ContentSizeFitter : UIBehaviour { }
 
-	public class LayoutElement : UIBehaviour
-	{
-		public float preferredWidth { get; set; } = -1;
-		public float preferredHeight { get; set; } = -1;
-	}
+	public class LayoutElement : UIBehaviour { }
 }
 
 namespace UnityEngine.EventSystems
@@ -207,8 +175,6 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : UIBehaviour
 	{
 		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject g) => currentSelectedGameObject = g;
 		void Awake() => current = this;
 	}
 
@@ -278,7 +244,6 @@ namespace UnityEngine.Networking
 		public bool isNetworkError { get; private set; }
 		public bool isHttpError => false;
 		public string error { get; private set; }
-		public long responseCode => 0;
 		public UnityWebRequest(string url) { this.url = url; }
 		public void SetRequestHeader(string name, string value) { }
 		public UnityWebRequestAsyncOperation SendWebRequest()
