@@ -162,10 +162,6 @@ namespace UnityEngine.UI
 		public Constraint constraint { get; set; }
 		public int constraintCount { get; set; } = 2;
 	}
-
-	public class ContentSizeFitter : UIBehaviour { }
-
-	public class LayoutElement : UIBehaviour { }
 }
 
 namespace UnityEngine.EventSystems
