@@ -149,18 +149,19 @@ public class MultiplayerTests : HostTest
 		Client("b2");
 		Assert.True(Until(() => a.OtherPlayers.Count == 2 && a.OtherPlayers.Values.All(p => !string.IsNullOrEmpty(p.UserName))));
 		EntityPlayer b1 = a.OtherPlayers.Values.First(), b2 = a.OtherPlayers.Values.Last();
+		string name1 = b1.UserName, name2 = b2.UserName;
 		Assert.True(Until(() => UnityEngine.Object.FindObjectsOfType<Text>().Any(t => t.text.EndsWith(": hello from b1"))));
 
-		Say("/kick " + b1.UserName);
+		Say("/kick " + name1);
 		Assert.True(Until(() => Shown("Server: Unauthoriezd Access Denied")));
 		Say("/login CHANGE_ME");
 		Assert.True(Until(() => Shown("Server: Login Success")));
 		Say("/reset");
 		Assert.True(Until(() => Shown("Server: Player Reset")));
-		Say("/kick " + b1.UserName);
-		Assert.True(Until(() => Shown("Server: Player Kicked: " + b1.UserName) && !a.OtherPlayers.ContainsKey(b1.UUID)));
-		Say("/ban " + b2.UserName);
-		Assert.True(Until(() => Shown("Server: Player Banned: " + b2.UserName) && !a.OtherPlayers.ContainsKey(b2.UUID)));
+		Say("/kick " + name1);
+		Assert.True(Until(() => Shown("Server: Player Kicked: " + name1) && !a.OtherPlayers.ContainsKey(b1.UUID)));
+		Say("/ban " + name2);
+		Assert.True(Until(() => Shown("Server: Player Banned: " + name2) && !a.OtherPlayers.ContainsKey(b2.UUID)));
 		Assert.False(server.HasExited);
 	}
 
