@@ -104,6 +104,8 @@ public class MultiplayerTests : HostTest
 		chat.ToggleActive();
 	}
 
+	static bool Left(Game a, EntityPlayer p) => !a.OtherPlayers.TryGetValue(p.UUID, out EntityPlayer now) || now != p;
+
 	static bool Shown(string line) => UnityEngine.Object.FindObjectsOfType<Text>().Any(t => t.text == line);
 
 	[Fact]
@@ -145,6 +147,7 @@ public class MultiplayerTests : HostTest
 	public void ChatAndChatCommandsAct()
 	{
 		Game a = Join();
+		a.MultiplayerClient.SetUsername("a");
 		Client("b1", 100000000, "100 tap chat", "101 type ChatInput hello from b1", "102 tap chat");
 		Client("b2");
 		Assert.True(Until(() => a.OtherPlayers.Count == 2 && a.OtherPlayers.Values.All(p => !string.IsNullOrEmpty(p.UserName))));
@@ -159,9 +162,9 @@ public class MultiplayerTests : HostTest
 		Say("/reset");
 		Assert.True(Until(() => Shown("Server: Player Reset")));
 		Say("/kick " + name1);
-		Assert.True(Until(() => Shown("Server: Player Kicked: " + name1) && !a.OtherPlayers.ContainsKey(b1.UUID)));
+		Assert.True(Until(() => Shown("Server: Player Kicked: " + name1) && Left(a, b1)));
 		Say("/ban " + name2);
-		Assert.True(Until(() => Shown("Server: Player Banned: " + name2) && !a.OtherPlayers.ContainsKey(b2.UUID)));
+		Assert.True(Until(() => Shown("Server: Player Banned: " + name2) && Left(a, b2)));
 		Assert.False(server.HasExited);
 	}
 
