@@ -23,6 +23,8 @@ public class EntitiesTests : HostTest
 	}
 
 	static void Give(EntityPlayer p, int slot, string item) => p.ProvideContainer()[slot].Tram = new ItemStack(Item.Registry[item], 1);
+	static bool Holds(EntityPlayer p, string item) =>
+		Enumerable.Range(0, p.ProvideContainer().Size).Any(i => !p.ProvideContainer()[i].Empty && ((ItemStack)p.ProvideContainer()[i].Tram).Item.Name == item);
 
 	static T Spawned<T>(EntityPlayer p) where T : EntityBase => p.World.GetEntities<T>().Find(e => true);
 
@@ -58,7 +60,7 @@ public class EntitiesTests : HostTest
 		Hold("primary", 900);
 		Assert.Equal(Blocks.AIR, p.World.GetBlockState(ground));
 		// The dropped block item lands by the player, who picks it up.
-		Assert.Contains(Enumerable.Range(0, 50), i => !p.ProvideContainer()[i].Empty && ((ItemStack)p.ProvideContainer()[i].Tram).Item.Name == block);
+		Assert.True(Holds(p, block));
 	}
 
 	[Fact]
@@ -88,7 +90,7 @@ public class EntitiesTests : HostTest
 		// Pickable after 40 ticks; the detector then takes it back into the inventory.
 		Frames(200);
 		Assert.False(item.Alive);
-		Assert.Contains(Enumerable.Range(0, 50), i => !p.ProvideContainer()[i].Empty && ((ItemStack)p.ProvideContainer()[i].Tram).Item.Name == "flashlight");
+		Assert.True(Holds(p, "flashlight"));
 	}
 
 	[Fact]
