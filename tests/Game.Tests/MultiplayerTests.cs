@@ -162,9 +162,9 @@ public class MultiplayerTests : HostTest
 		Say("/reset");
 		Assert.True(Until(() => Shown("Server: Player Reset")));
 		Say("/kick " + name1);
-		Assert.True(Until(() => Shown("Server: Player Kicked: " + name1) && Left(a, b1)));
+		Assert.True(Until(() => Shown("Server: Player Kicked: " + name1) && new[] { b1, b2 }.Count(p => Left(a, p)) == 1));
 		Say("/ban " + name2);
-		Assert.True(Until(() => Shown("Server: Player Banned: " + name2) && Left(a, b2)));
+		Assert.True(Until(() => Shown("Server: Player Banned: " + name2) && Left(a, b1) && Left(a, b2)));
 		Assert.False(server.HasExited);
 	}
 
