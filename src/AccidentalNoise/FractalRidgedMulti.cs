@@ -55,17 +55,16 @@ namespace AccidentalNoise
                 var sample = basisFunctions[i].Get(x, y);
                 // Inverts the magnitude, so the basis's zero crossings become peaks of 1.
                 sample = 1.0 - Math.Abs(sample);
-                result += weight * sample;
+                result += weight * sample * m_exparray[i];
 
-                // With gain 2, octave i contributes with factor 2^i (1, 2, 4, ...). m_exparray and
-                // m_correct are not applied in this method.
-                weight *= m_gain;
+                // The next octave's weight is this sample scaled by gain, kept within 0..1.
+                weight = Math.Max(0.0, Math.Min(1.0, sample * m_gain));
 
                 x *= Lacunarity;
                 y *= Lacunarity;
             }
 
-            return result;
+            return result * m_correct[Octaves - 1, 0] + m_correct[Octaves - 1, 1];
         }
     }
 }
