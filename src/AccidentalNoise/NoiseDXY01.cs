@@ -10,7 +10,7 @@ namespace AccidentalNoise {
     public class NoiseDXY01 :  NoiseBase {
         NoiseBase src, angle, offset;
 
-        public NoiseDXY01(NoiseBase src) : this(src, new Const(1), new Const(0)) {}
+        public NoiseDXY01(NoiseBase src) : this(src, new Const(1), new Const(1)) {}
         public NoiseDXY01(NoiseBase src, double angle, double offset)  : this(src, new Const(angle), new Const(offset)) {}
         public NoiseDXY01(NoiseBase src, NoiseBase angle) : this(src, angle, new Const(1)) { }
         
