@@ -25,7 +25,7 @@ public class AgentFrameTimer : AgentFrame {
 		}
 
 		Action.Invoke();
-		if (RecurringTimeout >= 0f) {
+		if (RecurringTimeout > 0f) {
 			Timeout += RecurringTimeout;
 		} else {
 			alive = false;
