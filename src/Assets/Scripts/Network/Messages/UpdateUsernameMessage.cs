@@ -24,7 +24,7 @@ namespace Assets.Scripts.Network.Messages
             UpdateUsernameMessage updateName = new UpdateUsernameMessage()
             {
                 UserId = new Guid(reader.ReadBytes(16)),
-                UserName = Encoding.UTF8.GetString(reader.ReadBytes(payloadLen))
+                UserName = Encoding.UTF8.GetString(reader.ReadBytes(payloadLen - 16))
 
             };
             reader.Close();
