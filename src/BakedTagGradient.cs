@@ -14,9 +14,8 @@ public class BakedTagGradient
         count = resolution;
         weightedTagLists = new WeightedTagList[resolution];
         for (int i = 0; i < resolution; i++) {
-            // Samples sit at i/resolution, so the last one sits at (resolution-1)/resolution and
-            // never reaches 1.
-            weightedTagLists[i] = biomeGradient.GetValuesAsRegion(i / (double)count);
+            // Samples sit at i/(resolution-1), so the last one sits at 1.
+            weightedTagLists[i] = biomeGradient.GetValuesAsRegion(resolution > 1 ? i / (double)(count - 1) : 0);
         }
     }
 
