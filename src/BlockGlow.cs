@@ -45,6 +45,7 @@ public class BlockGlow : Block
 		: base(name)
 	{
 		FullBlock = false;
+		lightBehaviorGlow = BuildBehaviors();
 	}
 
 	private BlockLightBehavior[] BuildBehaviors()
