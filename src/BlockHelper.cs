@@ -26,8 +26,9 @@ public static class BlockHelper
         defSetter(defState);
         // Invalid values and the default's own value map to the shared default state, so every
         // slot in the table is filled.
-        for (byte meta = 0; meta < numStates; meta++)
+        for (int i = 0; i < numStates; i++)
         {
+            var meta = (byte)i;
             if (defState.Metadata != meta && blockPropertySet.IsValid(meta, true))
             {
                 var state = new BlockState(block, meta);
