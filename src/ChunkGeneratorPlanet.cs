@@ -54,11 +54,11 @@ public class ChunkGeneratorPlanet : IChunkGenerator
             for (; y0 < 16; y0++, y1++)
             {
                 // solid
-                if( y0 <= heights[hPos] )
+                if( y1 <= heights[hPos] )
                     chunkPrimer.SetBlockState(hPos, y0, stone);
 
-                // if y0 below underground water line, set water
-                else if( y0 <= sealevel)
+                // if y1 below underground water line, set water
+                else if( y1 <= sealevel)
                     chunkPrimer.SetBlockState(hPos, y0, BlockLayer.FG, water);
             }
         }
