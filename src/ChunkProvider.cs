@@ -136,7 +136,10 @@ public class ChunkProvider : IChunkProvider {
             ChunkPos chunkPosition = droppedChunksSet[pos];
             // A position that is no longer in the map stays queued and is tried again on later
             // ticks.
-            if ( chunkMap.TryRemove( chunkPosition, out Chunk chunkRemoved ) ) {
+            // A chunk looked up again since it was queued is kept and leaves the queue.
+            if ( chunkMap.TryGetValue( chunkPosition, out Chunk queuedChunk ) && !queuedChunk.unloadQueued ) {
+                droppedChunksSet.RemoveAt( pos );
+            } else if ( chunkMap.TryRemove( chunkPosition, out Chunk chunkRemoved ) ) {
                 chunkRemoved.OnUnload();
 
                 if ( !Game.Instance.MultiplayerClient.IsConnected ) {
