@@ -190,6 +190,9 @@ public class ColorsCanyon : ColorProviderBiome
 		ColorLookup.Add(skyID, new ColorProviderProvider(new ColorProviderStatic(new Color(0.35f +dryValue, 0.6f, 1f))));
 		ColorLookup.Add(parallaxID, new ColorProviderProvider(new ColorProviderStatic(new Color(0.52f, 0.375f, 0.3f))));
 		ColorLookup.Add(grassID, new GrassColorProviderProvider(dryValue));
+		ColorLookup.Add(limestoneID, canyonBlend);
+		ColorLookup.Add(sandstoneID, canyonBlend);
+		ColorLookup.Add(dirtID, new DirtColorProviderProvider(dryValue));
 
 	}
 	public override void GetColor(World world, BlockPos pos, int ColorID, ColorCollector collector, ColorOperation operation, int rampIndex)
