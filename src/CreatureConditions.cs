@@ -120,12 +120,12 @@ public class CreatureConditions
             }
         }
 
-        // A resistance keeps its affliction out only when the roll fails; a reduction of 0
-        // therefore removes it almost always, and 1 never.
+        // A resistance keeps its affliction out only when the roll succeeds; a reduction of 1
+        // therefore removes it almost always, and 0 never.
         foreach(ResistanceComponent resistanceComponent in Resistances)
         {
             //if random chance, or null.
-            if (resistanceComponent.AfflictionChanceReduction <= UnityEngine.Random.value)
+            if (resistanceComponent.AfflictionChanceReduction > UnityEngine.Random.value)
             {
                 inflicting.Rem(resistanceComponent.Affliction);
             }
