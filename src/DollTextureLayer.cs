@@ -60,7 +60,7 @@ public class DollTextureLayer
 			int colorId = ColorIDRegistry.GetColorID(colorRampName);
 			player.World.ColorProvider.GetColor(player.BlockPos, colorId, colors, ColorCollector.SetOp, 0);
 			// Ramp n is read n rows above the first one.
-			var rampIndex = index - dy * width;
+			var rampIndex = index + dy * width;
 			for (int i = 0; i < 4; i++)
 			{
 				var oldColor = pixels[rampIndex + i];
