@@ -92,6 +92,9 @@ public class EntityCrab : EntityLiving
         }
 
         turnTickCounter = 0;
+        CrabModel.SetAnimationBool("pinch", false);
+        CrabModel.SetAnimationBool(RUN_ANIM_STATE, false);
+        CrabModel.Velocity = new Vector2(0, CrabModel.Velocity.y);
 
         int num = UnityEngine.Random.Range(0, 10);
         // 6 to 9 means running (4 in 10), 4 to 5 pinching, 0 to 3 sitting.
