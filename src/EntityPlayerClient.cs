@@ -29,16 +29,13 @@ public class EntityPlayerClient : EntityPlayer
     protected bool JumpButtonHeld { get; set; }
 
     /// <summary>
-    /// Input caching is hooked up only if already connected when the player is built. Connecting
-    /// afterwards leaves the jump and momentary handlers unregistered.
+    /// Input caching is hooked up when the player is built, so connecting afterwards still has the
+    /// jump and momentary handlers registered.
     /// </summary>
     public EntityPlayerClient(World world, IController controller, Guid? playerId) : base(world, controller, playerId)
     {
         // We send the jump input differently since we need to know if it's both just pressed and held
-        if (Game.Instance.MultiplayerClient.IsConnected)
-        {
-            AddMultiplayerInputCaching();
-        }
+        AddMultiplayerInputCaching();
 
         // For debug UI
         Game.Instance.Debug.Add(new Debug.Line("State", delegate(StringBuilder build)
@@ -142,8 +139,8 @@ public class EntityPlayerClient : EntityPlayer
     }
 
     /// <summary>
-    /// Sends one state message per tick while connected and initialized. Until then the momentary
-    /// flags stay set, because they are only cleared here.
+    /// Sends one state message per tick while connected and initialized. While connected but not yet
+    /// initialized the momentary flags stay set; while disconnected they are cleared each tick.
     /// </summary>
     protected void UpdateMultiplayer()
     {
@@ -180,6 +177,10 @@ public class EntityPlayerClient : EntityPlayer
             });
 
             // Cleared only after sending, so a press made during this tick is not lost.
+            netMomentaryQueue.Clear();
+        }
+        else if (!Game.Instance.MultiplayerClient.IsConnected)
+        {
             netMomentaryQueue.Clear();
         }
     }
