@@ -14,6 +14,9 @@ public class FontObject : MonoBehaviour
     // Mesh filter for mesh generation from the font mesher
     protected MeshFilter meshFilter;
 
+    // The mesh most recently built for the mesh filter
+    private Mesh builtMesh;
+
     // Mesh renderer for rendering the font mesh with the appropriate material
     protected MeshRenderer meshRenderer;
 
@@ -205,7 +208,13 @@ public class FontObject : MonoBehaviour
         // update the accompanying mesh filter with a shiny clean mesh
         if (meshFilter != null)
         {
-            meshFilter.mesh = fontMesher.MeshText(Text);
+            Mesh mesh = fontMesher.MeshText(Text);
+            meshFilter.mesh = mesh;
+            if (builtMesh != null)
+            {
+                Destroy(builtMesh);
+            }
+            builtMesh = mesh;
         }
     }
 }
