@@ -374,14 +374,14 @@ public class Game
     }
 
     /// <summary>
-    /// OpenOrCreate does not truncate, so a shorter save can leave old trailing bytes. Only
+    /// Create truncates any existing file, so no old trailing bytes remain. Only
     /// IOException is caught, and the stream is not closed when the write throws.
     /// </summary>
     private void SavePlayerStateFromDisk()
     {
         try
         {
-            FileStream fileStream = File.Open(Path.Combine(GetSaveDirectory(), "playersave.dat"), FileMode.OpenOrCreate);
+            FileStream fileStream = File.Open(Path.Combine(GetSaveDirectory(), "playersave.dat"), FileMode.Create);
             byte[] data = NBTHelper.Write(Player.Write(new NBTCompound()), NBTCompressionType.zlib, "player").Write();
             fileStream.Write(data, 0, data.Length);
             fileStream.Close();

@@ -225,7 +225,7 @@ namespace Assets.Scripts.Network.Server
         {
             try
             {
-                var fs = File.Open(Path.Combine(Game.Instance.GetSaveDirectory(), "server/players.dat"), FileMode.OpenOrCreate);
+                var fs = File.Open(Path.Combine(Game.Instance.GetSaveDirectory(), "server/players.dat"), FileMode.Create);
 
                 var root = NBTHelper.Write(
                     _lastKnownPlayerPositions,
