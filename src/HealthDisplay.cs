@@ -120,6 +120,9 @@ public class HealthDisplay : MonoBehaviour
         {
             Debug.Log("UpdateHP was called but values are the same as current!");
         }
+
+        CurrentHP = newHP;
+        MaxHP = newMaxHP;
     }
 
     /// <summary>
@@ -205,8 +208,8 @@ public class HealthDisplay : MonoBehaviour
         float newCurrentHPBarValue = (newHP / 100.0f) * totalHPBarWidth;
         float newMaxHPBarValue = (newMaxHP / 100.0f) * totalHPBarWidth;
 
-        float currentDiff = CurrentHPBar.sizeDelta.x - newCurrentHPBarValue;
-        float maxDiff = MaxHPBar.sizeDelta.x - newMaxHPBarValue;
+        float currentDiff = newCurrentHPBarValue - CurrentHPBar.sizeDelta.x;
+        float maxDiff = newMaxHPBarValue - MaxHPBar.sizeDelta.x;
         float orangeDiff = DamageHPBar.sizeDelta.x - newCurrentHPBarValue; // actually currentTotal - diff
 
         if (hpBarsOnly)
