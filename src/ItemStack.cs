@@ -237,10 +237,10 @@ public class ItemStack : ITram, IEquatable<ItemStack>
 		{
 			if (this.Count.Equals(other.count))
 			{
-				// Equal when either stack lacks data, so this check is looser than StackIsAlike.
+				// When either stack lacks data, both must lack it, matching StackIsAlike.
 				if (!this.HasNBTData() || !other.HasNBTData())
 				{
-					return true;
+					return this.HasNBTData() == other.HasNBTData();
 				}
 				return this.NBTData.Equals(other.NBTData);
 			}
