@@ -58,9 +58,11 @@ public class LoginMenu : MonoBehaviour
 
     private void Start()
     {
-        // Stored tokens load first so OnEnable's authentication check can skip straight to the
-        // main menu.
+        // Stored tokens load here, after OnEnable's authentication check has run, so the check is
+        // repeated to skip straight to the main menu.
         Authentication.LoadAuthTokensFromDisk();
+        if (Authentication.IsAuthenticated)
+            switchToMainOnStart = true;
 
         StatusObject =      NewFontObject("Status");
         ErrorObject =       NewFontObject("Error");

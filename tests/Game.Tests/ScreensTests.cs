@@ -55,4 +55,19 @@ public class ScreensTests : HostTest
 		Assert.True(Running.IsStandalone, Running.gameMode.ToString());
 		Assert.Equal(port, GameConfig.Port);
 	}
+
+	[Fact]
+	public void AStoredLoginGoesStraightToTheMainMenu()
+	{
+		string dir = NewDir();
+		Start(new Host.Options { Scene = "TitleScreen", Frames = 5, DataPath = dir }, "2 type NameField tester", "3 click LoginButton");
+		string login = Path.Combine(dir, "auth", "info.dat");
+		string stored = File.ReadAllText(login);
+		Authentication.Logout();
+		Dispose();
+		File.WriteAllText(login, stored);
+		Start(new Host.Options { Scene = "TitleScreen", Frames = 3, DataPath = dir });
+		Assert.Null(GameObject.Find("LoginMenu"));
+		Assert.NotNull(GameObject.Find("MainMenu"));
+	}
 }
