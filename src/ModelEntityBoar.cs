@@ -63,7 +63,7 @@ public class ModelEntityBoar : ModelEntityLiving
     {
         if (noseSize == 0)
         {
-            noseSize = noseCollider.radius;
+            noseSize = NoseCollider.radius;
             noseCollider.radius *= scale;
         }
         else
@@ -94,7 +94,7 @@ public class ModelEntityBoar : ModelEntityLiving
     {
         if (footOffset == new Vector2(0,0))
         {
-            footOffset = footCollider.offset;
+            footOffset = FootCollider.offset;
             footCollider.offset = offset;
         }
         else 
