@@ -70,7 +70,15 @@ public class NBTByteArray : NBTElement
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode() ^ Value.GetHashCode();
+		unchecked
+		{
+			int hash = 17;
+			foreach (byte b in Value)
+			{
+				hash = hash * 31 + b;
+			}
+			return hash;
+		}
 	}
 
 	/// <summary>

@@ -48,8 +48,8 @@ public class NBTString : NBTElement
 
     public override int GetHashCode()
     {
-        // This mixes the base hash with the value's hash. A null Value throws here and in Equals.
-        return base.GetHashCode() ^ this.Value.GetHashCode();
+        // A null Value throws here and in Equals.
+        return this.Value.GetHashCode();
     }
 
     public override void Read(DataInput data)
