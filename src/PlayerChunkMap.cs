@@ -71,13 +71,13 @@ public class PlayerChunkMap {
             const int maxProvide = 49;
             int num2 = maxProvide;
             // Walks backward so RemoveAt(i) does not shift entries not yet visited.
-            for ( int i = pendingSendToPlayers.Count - 1; i >= 0; i-- ) {
-                var playerChunkMapEntry = pendingSendToPlayers[i];
+            for ( int i = chunklessEntries.Count - 1; i >= 0; i-- ) {
+                var playerChunkMapEntry = chunklessEntries[i];
                 if ( playerChunkMapEntry.Chunk == null && playerChunkMapEntry.ProvidePlayerChunk() ) {
                     if ( playerChunkMapEntry.SendToPlayers() ) {
                         pendingSendToPlayers.Remove( playerChunkMapEntry );
                     }
-                    pendingSendToPlayers.RemoveAt( i );
+                    chunklessEntries.RemoveAt( i );
                     num2--;
                     if ( num2 < 0 || NanoTime() > num ) {
                         break;
