@@ -109,8 +109,8 @@ public class PlayerStateJump : PlayerStateAirborne
 
     public override PlayerState JumpUp(EntityPlayer entityPlayer)
     {
-        // This branch runs only when timeToApex is zero or less.
-        if (entityPlayer.StateComponent.JumpData.timeToApex <= 0.0F)
+        // This branch runs only when the button is released before the apex time.
+        if (entityPlayer.StateComponent.JumpData.time > 0.0F && entityPlayer.StateComponent.JumpData.time < entityPlayer.StateComponent.JumpData.timeToApex)
         {
             if (entityPlayer.PlayerModel.Rigidbody2D.velocity.y > 0)
             {

@@ -45,8 +45,16 @@ public class EntitiesTests : HostTest
 		Assert.Equal(PlayerStateType.Crouch, p.StateComponent.CurrentStateType);
 		Input.SetAxis("Vertical", 0);
 		Frames(30);
-		Tap("jump");
+		float ground = p.Position.y;
+		Input.Set("jump", true);
+		Frames(4);
 		Assert.True(p.Velocity.y > 0);
+		Input.Set("jump", false);
+		Frames(120);
+		// A jump let go at once is cut short.
+		Tap("jump");
+		Frames(10);
+		Assert.True(p.Position.y < ground + 0.5f, p.Position.y + " " + ground);
 	}
 
 	[Fact]
