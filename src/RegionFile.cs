@@ -282,8 +282,8 @@ public class RegionFile {
 
 	private void WriteChunk( int sectorNumber, byte[] data, int length ) {
 		dataFile.Position = (sectorNumber * sectorSize);
-		// This writes length + 1, while the read side reads exactly dataSize bytes.
-		WriteInt(dataFile, length + 1);
+		// This writes length, and the read side reads exactly dataSize bytes.
+		WriteInt(dataFile, length);
 		dataFile.Write(data, 0, length);
 	}
 
