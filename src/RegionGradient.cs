@@ -35,7 +35,7 @@ public class RegionGradient
 	public WeightedTagList GetValuesAsRegion(double gradientPos) {
 		// Positions wrap every 512 units and are scaled into 0..1 before the slice mapping is
 		// applied.
-		double pos = (gradientPos % size) / size;
+		double pos = (((gradientPos % size) + size) % size) / size;
 		// baseContent must be a string, or this cast throws.
 		return bakedSpawnDataGradient.GetValues(((string)baseContent), (float) (pos * div + offset));
 	}
