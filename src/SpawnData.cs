@@ -19,7 +19,7 @@ public class SpawnData
 	/// radius.x is where the full weight ends and radius.y is where the weight reaches zero.
 	/// </summary>
 	public SpawnData(float radius) {
-		this.radius = new Vector2(radius, 0);
+		this.radius = new Vector2(0, radius);
 	}
 
 	public SpawnData(Vector2 radius) {
