@@ -44,24 +44,23 @@ public class CarryModelFirearm : CarryModel
 		{
 			EntityPlayer entityPlayer = anchor.PlayerModel.EntityPlayer;
 			// The look angle is snapped to 5-degree steps, e.g. 37 becomes 35.
-			float num = Mathf.Round(MathHelper.Degrees(entityPlayer.LookVector) / 5f) * 5f;
-			int num2 = entityPlayer.FaceDir.X();
+			float aimAngle = Mathf.Round(MathHelper.Degrees(entityPlayer.LookVector) / 5f) * 5f;
+			int facing = entityPlayer.FaceDir.X();
 			// An angle on the side opposite the facing is pinned to horizontal: 0 if under 90,
 			// else 180, signed by the facing.
-			if (Mathf.Sign(num2) * Mathf.Sign(num) < 0f)
+			if (Mathf.Sign(facing) * Mathf.Sign(aimAngle) < 0f)
 			{
-				num = ((Mathf.Abs(num) < 90f) ? 0f : 180f);
-				num *= (float)num2;
+				aimAngle = ((Mathf.Abs(aimAngle) < 90f) ? 0f : 180f);
+				aimAngle *= facing;
 			}
-			float z = 90 * num2 - num;
-			Vector2 vector = normal;
-			// num3 is 0 at horizontal, 0.5 straight up or down and 1 at the far horizontal. Below
+			float z = 90 * facing - aimAngle;
+			Vector2 grip = normal;
+			// tilt is 0 at horizontal, 0.5 straight up or down and 1 at the far horizontal. Below
 			// 0.5 the grip moves toward upest, above it toward downest; e.g. 45 gives 0.25,
 			// halfway to normal+upest.
-			float num3 = Mathf.Abs(num / 180f);
-			vector = ((!(num3 < 0.5f)) ? Vector2.Lerp(vector, vector + downest, (num3 - 0.5f) * 2f) : Vector2.Lerp(vector, vector + upest, (0.5f - num3) * 2f));
-			_ = anchor.Position + vector;
-			Tool.localPosition = vector;
+			float tilt = Mathf.Abs(aimAngle / 180f);
+			grip = ((!(tilt < 0.5f)) ? Vector2.Lerp(grip, grip + downest, (tilt - 0.5f) * 2f) : Vector2.Lerp(grip, grip + upest, (0.5f - tilt) * 2f));
+			Tool.localPosition = grip;
 			Tool.rotation = MathHelper.AngleToQ(z);
 		}
 		return new IKTarget((Vector2)hands[hand].position - anchor.Position, 0f);

@@ -24,15 +24,15 @@ public class CarryModelFlashlight : CarryModel
 		if (hand == 1)
 		{
 			EntityPlayer entityPlayer = anchor.PlayerModel.EntityPlayer;
-			float num = Mathf.Round(MathHelper.Degrees(entityPlayer.LookVector) / 5f) * 5f;
-			int num2 = entityPlayer.FaceDir.X();
+			float aimAngle = Mathf.Round(MathHelper.Degrees(entityPlayer.LookVector) / 5f) * 5f;
+			int facing = entityPlayer.FaceDir.X();
 			// Same 5-degree snapping and opposite-side pinning as the firearm.
-			if (Mathf.Sign(num2) * Mathf.Sign(num) < 0f)
+			if (Mathf.Sign(facing) * Mathf.Sign(aimAngle) < 0f)
 			{
-				num = ((Mathf.Abs(num) < 90f) ? 0f : 180f);
-				num *= (float)num2;
+				aimAngle = ((Mathf.Abs(aimAngle) < 90f) ? 0f : 180f);
+				aimAngle *= facing;
 			}
-			Vector2 vector = MathHelper.Vector2FromDegrees(num);
+			Vector2 vector = MathHelper.Vector2FromDegrees(aimAngle);
 			// The aim direction is squashed into an ellipse: horizontal offsets are halved and
 			// vertical ones scaled by 0.75.
 			vector.x *= 0.5f;
@@ -40,17 +40,17 @@ public class CarryModelFlashlight : CarryModel
 			IKTarget result = new IKTarget(vector, 0f);
 			// hand is always 1 here, so this sets 2.
 			Renderer.sortingOrder = ((hand != 0) ? 2 : 4);
-			float z = 90 * num2 - num;
-			Vector2 vector2 = anchor.Position + result.Pos;
-			UnityHelper.SetTransform(Tool, vector2, z);
+			float z = 90 * facing - aimAngle;
+			Vector2 toolPosition = anchor.Position + result.Pos;
+			UnityHelper.SetTransform(Tool, toolPosition, z);
 			// The light sits 0.5 further along the aim than the tool; the Func set in SessionStart
 			// reads this field.
-			lightPosition = vector2 + MathHelper.Vector2FromDegrees(num) * 0.5f;
+			lightPosition = toolPosition + MathHelper.Vector2FromDegrees(aimAngle) * 0.5f;
 			if (lightSource.Effect is LightEffectSpotlight lightEffectSpotlight)
 			{
 				// The spotlight angle runs from +y toward +x and points back at the light, so the
-				// aim at num degrees from +x becomes -90 - num.
-				lightEffectSpotlight.BeamAngle = -90f - num;
+				// aim at aimAngle degrees from +x becomes -90 - aimAngle.
+				lightEffectSpotlight.BeamAngle = -90f - aimAngle;
 			}
 			return result;
 		}
