@@ -65,11 +65,11 @@ public class PlayerChunkMap {
 
 
         if ( chunklessEntries.Count != 0 ) {
-            // The deadline and the budget of 49 stop one tick providing too many chunks; num2 goes
-            // below zero after 50 chunks.
-            long num = NanoTime() + 50000000L;
+            // The deadline and the budget of 49 stop one tick providing too many chunks;
+            // provideBudget goes below zero after 50 chunks.
+            long deadline = NanoTime() + 50000000L;
             const int maxProvide = 49;
-            int num2 = maxProvide;
+            int provideBudget = maxProvide;
             // Walks backward so RemoveAt(i) does not shift entries not yet visited.
             for ( int i = chunklessEntries.Count - 1; i >= 0; i-- ) {
                 var playerChunkMapEntry = chunklessEntries[i];
@@ -78,8 +78,8 @@ public class PlayerChunkMap {
                         pendingSendToPlayers.Remove( playerChunkMapEntry );
                     }
                     chunklessEntries.RemoveAt( i );
-                    num2--;
-                    if ( num2 < 0 || NanoTime() > num ) {
+                    provideBudget--;
+                    if ( provideBudget < 0 || NanoTime() > deadline ) {
                         break;
                     }
                 }
@@ -88,12 +88,12 @@ public class PlayerChunkMap {
 
         if ( pendingSendToPlayers.Count != 0 ) {
             // Sends at most 82 entries per tick, because the check comes after the decrement.
-            int num3 = 81;
+            int sendBudget = 81;
             for ( int j = pendingSendToPlayers.Count - 1; j >= 0; j-- ) {
                 if ( pendingSendToPlayers[j].SendToPlayers() ) {
                     pendingSendToPlayers.RemoveAt( j );
-                    num3--;
-                    if ( num3 < 0 ) {
+                    sendBudget--;
+                    if ( sendBudget < 0 ) {
                         break;
                     }
                 }
