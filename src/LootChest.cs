@@ -27,55 +27,54 @@ public static class LootChest
 		for (int i = 0; i < lootNames.Length; i++)
 		{
 			totalChances += lootChances[i];
-			Item obj = Item.Registry[lootNames[i]];
-			lootStacks[i] = new ItemStack(obj, 1);
+			lootStacks[i] = new ItemStack(Item.Registry[lootNames[i]], 1);
 		}
 	}
 	public static void Generate(Chunk chunk)
 	{
 		ChunkPos pos = chunk.Pos;
-		int num = ChunkGeneratorBiome.CoordHashCode(chunk.BlockPos);
+		int hash = ChunkGeneratorBiome.CoordHashCode(chunk.BlockPos);
 		// About one chunk in three gets a chest, chosen by a deterministic hash of the chunk
 		// position.
-		if (num % 3 == 0)
+		if (hash % 3 == 0)
 		{
-			Block block = Blocks.STONE.Block;
-			Block block2 = Blocks.DIRT.Block;
-			Block block3 = Blocks.AIRBLOCK;
+			Block stone = Blocks.STONE.Block;
+			Block dirt = Blocks.DIRT.Block;
+			Block air = Blocks.AIRBLOCK;
 			// The column is picked from bits 4 and up of the hash; the 16-bit hash is
 			// non-negative, so this gives 0 to 15.
-			int num2 = (num >> 4) % 16;
+			int column = (hash >> 4) % 16;
 			BlockPos blockPos = chunk.BlockPos;
-			bool flag = false;
+			bool onGround = false;
 			for (int i = 0; i < 15; i++)
 			{
-				BlockState blockState = chunk.GetBlockState(new BlockPos(num2, i, 0));
+				BlockState blockState = chunk.GetBlockState(new BlockPos(column, i, 0));
 				// A chest goes on the first air block that sits directly on stone or dirt within
 				// the lowest 15 levels; if there is none, no chest is placed.
-				if (blockState.Block == block3 && flag)
+				if (blockState.Block == air && onGround)
 				{
-					CreateLootChest(chunk, blockPos + new BlockPos(num2, i, 0), num);
+					CreateLootChest(chunk, blockPos + new BlockPos(column, i, 0), hash);
 					break;
 				}
-				Block block4 = blockState.Block.GetConnectionBase(blockState).Block;
-				flag = block4 == block || block4 == block2;
+				Block baseBlock = blockState.Block.GetConnectionBase(blockState).Block;
+				onGround = baseBlock == stone || baseBlock == dirt;
 			}
 		}
 	}
-	private static void CreateLootChest(Chunk chunk, BlockPos pos, int psuedoRandom)
+	private static void CreateLootChest(Chunk chunk, BlockPos pos, int pseudoRandom)
 	{
 		// About one chest in five is metal, and a metal chest holds 3 or 4 stacks where a wood
 		// chest holds 1 or 2.
-		bool flag = (psuedoRandom >> 5) % 5 == 0;
-		BlockState blockState = (flag ? metalChest : woodChest);
+		bool metal = (pseudoRandom >> 5) % 5 == 0;
+		BlockState blockState = (metal ? metalChest : woodChest);
 		chunk.SetBlockState(pos, blockState, SetMode.Flood);
 		BlockEntityChest blockEntityChest;
 		if ((blockEntityChest = chunk.GetBlockEntity(pos) as BlockEntityChest) != null)
 		{
 			SlotContainer slotContainer = blockEntityChest.ProvideContainer("");
-			int num = (psuedoRandom >> 7 & 1) + (flag ? 3 : 1);
-			ItemStack[] chestLoot = GetChestLoot(stackQueue, num);
-			for (int i = 0; i < num; i++)
+			int stackCount = (pseudoRandom >> 7 & 1) + (metal ? 3 : 1);
+			ItemStack[] chestLoot = GetChestLoot(stackQueue, stackCount);
+			for (int i = 0; i < stackCount; i++)
 			{
 				// Each slot gets a reference to a shared ItemStack from lootStacks, not a separate
 				// copy.
@@ -92,14 +91,14 @@ public static class LootChest
 		count = Mathf.Min(count, buffer.Length);
 		for (int i = 0; i < count; i++)
 		{
-			float num = Random.Range(0f, totalChances);
-			float num2 = 0f;
+			float draw = Random.Range(0f, totalChances);
+			float cumulative = 0f;
 			for (int j = 0; j < lootChances.Length; j++)
 			{
-				num2 += lootChances[j];
+				cumulative += lootChances[j];
 				// The draw is a cumulative walk through the weights, so an item's chance is its
 				// weight divided by totalChances; e.g. pickaxe gets 0.66 out of 2.8.
-				if (num <= num2)
+				if (draw <= cumulative)
 				{
 					buffer[i] = lootStacks[j];
 					break;
