@@ -40,21 +40,21 @@ public abstract class BlockMultiblockBase : Block
 	public void BuildStructure(World world, Chunk chunk, BlockPos blockPos, BlockState blockState, SetMode modeflags = 0)
 	{
 		base.OnPlaced(world, chunk, blockPos, blockState, modeflags);
-		int num = Props.Part((uint)blockState.Metadata);
+		int part = Props.Part((uint)blockState.Metadata);
 		// Only the root tile fills in the others, so placing the secondary tiles does not build
 		// again.
-		if (num == 0)
+		if (part == 0)
 		{
 			for (int i = 0; i < Height; i++)
 			{
 				for (int j = 0; j < Width; j++)
 				{
-					int num2 = i * Width + j;
-					if (num2 > 0)
+					int partIndex = i * Width + j;
+					if (partIndex > 0)
 					{
-						BlockState blockState2 = GetMultiBlockState(blockState, num2);
-						BlockPos blockPos2 = blockPos + new BlockPos(j, i, 0);
-						world.SetBlockState(blockPos2, blockState2, modeflags);
+						BlockState partState = GetMultiBlockState(blockState, partIndex);
+						BlockPos partPos = blockPos + new BlockPos(j, i, 0);
+						world.SetBlockState(partPos, partState, modeflags);
 					}
 				}
 			}
@@ -71,12 +71,12 @@ public abstract class BlockMultiblockBase : Block
 			{
 				if (part != i * Width + j)
 				{
-					BlockPos blockPos2 = rootBlockPos + new BlockPos(j, i, 0);
+					BlockPos partPos = rootBlockPos + new BlockPos(j, i, 0);
 					// Only tiles still holding this block are cleared, and the no-notify mode
 					// keeps each removal from starting the sweep again.
-					if (world.GetBlockState(blockPos2).Block == this)
+					if (world.GetBlockState(partPos).Block == this)
 					{
-						world.SetBlockToAir(blockPos2, SetMode.NoRemoveNotify);
+						world.SetBlockToAir(partPos, SetMode.NoRemoveNotify);
 					}
 				}
 			}

@@ -75,9 +75,9 @@ public class DataInput
 	public string String()
 	{
 		// The prefix counts UTF-8 bytes, not characters.
-		int num = Short();
-		byte[] bytes = this.bytes.Skip(currIndex).Take(num).ToArray();
-		currIndex += num;
+		int length = Short();
+		byte[] bytes = this.bytes.Skip(currIndex).Take(length).ToArray();
+		currIndex += length;
 		return Encoding.UTF8.GetString(bytes);
 	}
 

@@ -90,14 +90,13 @@ public class EnvironmentColorProvider
 		color.a = 1;
 		// Grey at the colour's HSL lightness, the mean of its lowest and highest channels; e.g.
 		// 0.2,0.6,1.0 gives 0.6.
-		Color color2 = Color.white * ((Mathf.Min(color.r, Mathf.Min(color.g, color.b)) + Mathf.Max(color.r, Mathf.Max(color.g, color.b))) * 0.5f);
-		float num = 0.2f;
-		float num2 = 0.9f;
-		float t = nightFactor;
-		Color color3 = new Color(0.2f, 0.4f, 1f);
-		Color a = Color.Lerp(color, color2 * color3, t);
-		a = Color.Lerp(a, color2, num);
-		a *= num2;
+		Color grey = Color.white * ((Mathf.Min(color.r, Mathf.Min(color.g, color.b)) + Mathf.Max(color.r, Mathf.Max(color.g, color.b))) * 0.5f);
+		float greyShare = 0.2f;
+		float dimming = 0.9f;
+		Color nightTint = new Color(0.2f, 0.4f, 1f);
+		Color a = Color.Lerp(color, grey * nightTint, nightFactor);
+		a = Color.Lerp(a, grey, greyShare);
+		a *= dimming;
 		// nightFactor is applied twice, once in the blue blend above and again here, so the change
 		// is gradual near dusk.
 		return Color.Lerp(color, a, nightFactor);

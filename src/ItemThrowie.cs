@@ -50,8 +50,8 @@ public class ItemThrowie : Item
 			// The grenade spawns one look vector ahead of the player. It is launched with the look
 			// vector times the held ticks, clamped to 5..50, so 3 ticks give 5 and 80 give 50. A
 			// null build result is skipped.
-			float num = UnityEngine.Mathf.Clamp(itemSession.UseTicks, 5, 50);
-			((EntityGrenade)Entities.BuildAddToWorld(world, GRENADE, player.Position + lookVector, false))?.Launch(lookVector * num);
+			float launchSpeed = UnityEngine.Mathf.Clamp(itemSession.UseTicks, 5, 50);
+			((EntityGrenade)Entities.BuildAddToWorld(world, GRENADE, player.Position + lookVector, false))?.Launch(lookVector * launchSpeed);
 			itemSession.State = ItemUseSession.SessionState.Success;
 		}
 		else
