@@ -44,7 +44,7 @@ public class EntityPlayerClient : EntityPlayer
         }));
         Game.Instance.Debug.Add(new Debug.Line("Position", delegate(StringBuilder build)
         {
-            build.Append(" B:").Append(((EntityBase) this).Position).Append(" C:").Append(new ChunkPos(new BlockPos(((EntityBase) this).Position, default(BlockLayer))));
+            build.Append(" B:").Append(Position).Append(" C:").Append(new ChunkPos(new BlockPos(Position, default(BlockLayer))));
         }));
         Game.Instance.Debug.Add(new Debug.Line("Velocity", delegate(StringBuilder build)
         {

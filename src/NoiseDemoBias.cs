@@ -9,8 +9,8 @@ public class NoiseDemoBias : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // A linked noise demo overrides the constant bias.
-        if ((Object) this.noise != (Object) null)
-            return (NoiseBase) new Bias(noiseBase, this.noise.Run());
-        return (NoiseBase) new Bias(noiseBase, this.bias);
+        if (this.noise != null)
+            return new Bias(noiseBase, this.noise.Run());
+        return new Bias(noiseBase, this.bias);
     }
 }

@@ -12,8 +12,8 @@ public class NoiseDemoClamp : NoiseDemo
     {
         // Both bound sources must be set. If either is missing, the constant low and high are
         // used.
-        if ((Object) this.noiseLow != (Object) null && (Object) this.noiseHigh != (Object) null)
-            return (NoiseBase) new Clamp(noiseBase, this.noiseLow.Run(), this.noiseHigh.Run());
-        return (NoiseBase) new Clamp(noiseBase, this.low, this.high);
+        if (this.noiseLow != null && this.noiseHigh != null)
+            return new Clamp(noiseBase, this.noiseLow.Run(), this.noiseHigh.Run());
+        return new Clamp(noiseBase, this.low, this.high);
     }
 }

@@ -20,25 +20,25 @@ public class NoiseDemoCombiner : NoiseDemo
         switch (this.combineMode)
         {
             case CombineMode.Add:
-                return (NoiseBase) new Add(noiseBase, this.noise.Run());
+                return new Add(noiseBase, this.noise.Run());
             case CombineMode.Avg:
-                return (NoiseBase) new Avg(noiseBase, this.noise.Run());
+                return new Avg(noiseBase, this.noise.Run());
             case CombineMode.Div:
-                return (NoiseBase) new Div(noiseBase, this.noise.Run());
+                return new Div(noiseBase, this.noise.Run());
             case CombineMode.Min:
-                return (NoiseBase) new Min(noiseBase, this.noise.Run());
+                return new Min(noiseBase, this.noise.Run());
             case CombineMode.Max:
-                return (NoiseBase) new Max(noiseBase, this.noise.Run());
+                return new Max(noiseBase, this.noise.Run());
             case CombineMode.Mul:
-                return (NoiseBase) new Mul(noiseBase, this.noise.Run());
+                return new Mul(noiseBase, this.noise.Run());
             case CombineMode.MulAboveZero:
-                return (NoiseBase) new MulAboveZero(noiseBase, this.noise.Run());
+                return new MulAboveZero(noiseBase, this.noise.Run());
             case CombineMode.Sub:
-                return (NoiseBase) new Sub(noiseBase, this.noise.Run());
+                return new Sub(noiseBase, this.noise.Run());
             case CombineMode.Overlay:
-                return (NoiseBase) new Overlay(noiseBase, this.noise.Run());
+                return new Overlay(noiseBase, this.noise.Run());
             default:
-                return (NoiseBase) new Add(noiseBase, this.noise.Run());
+                return new Add(noiseBase, this.noise.Run());
         }
     }
 }

@@ -24,25 +24,25 @@ public class NoiseDemoCombinerTwoInputs : NoiseDemo
         switch (this.combineMode)
         {
             case CombineMode.Add:
-                return (NoiseBase) new Add(this.src.Run(), this.dst.Run());
+                return new Add(this.src.Run(), this.dst.Run());
             case CombineMode.Avg:
-                return (NoiseBase) new Avg(this.src.Run(), this.dst.Run());
+                return new Avg(this.src.Run(), this.dst.Run());
             case CombineMode.Div:
-                return (NoiseBase) new Div(this.src.Run(), this.dst.Run());
+                return new Div(this.src.Run(), this.dst.Run());
             case CombineMode.Min:
-                return (NoiseBase) new Min(this.src.Run(), this.dst.Run());
+                return new Min(this.src.Run(), this.dst.Run());
             case CombineMode.Max:
-                return (NoiseBase) new Max(this.src.Run(), this.dst.Run());
+                return new Max(this.src.Run(), this.dst.Run());
             case CombineMode.Mul:
-                return (NoiseBase) new Mul(this.src.Run(), this.dst.Run());
+                return new Mul(this.src.Run(), this.dst.Run());
             case CombineMode.MulAboveZero:
-                return (NoiseBase) new MulAboveZero(this.src.Run(), this.dst.Run());
+                return new MulAboveZero(this.src.Run(), this.dst.Run());
             case CombineMode.Sub:
-                return (NoiseBase) new Sub(this.src.Run(), this.dst.Run());
+                return new Sub(this.src.Run(), this.dst.Run());
             case CombineMode.Overlay:
-                return (NoiseBase) new Overlay(this.src.Run(), this.dst.Run());
+                return new Overlay(this.src.Run(), this.dst.Run());
             default:
-                return (NoiseBase) new Add(this.src.Run(), this.dst.Run());
+                return new Add(this.src.Run(), this.dst.Run());
         }
     }
 }

@@ -7,6 +7,6 @@ public class NoiseDemoDX : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // Wraps the input in an x-derivative module with this sample offset.
-        return (NoiseBase) new NoiseDX(noiseBase, this.offset);
+        return new NoiseDX(noiseBase, this.offset);
     }
 }

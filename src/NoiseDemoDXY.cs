@@ -8,6 +8,6 @@ public class NoiseDemoDXY : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // Wraps the input in a derivative module with separate x and y offsets.
-        return (NoiseBase) new NoiseDXY(noiseBase, this.offsetX, this.offsetY);
+        return new NoiseDXY(noiseBase, this.offsetX, this.offsetY);
     }
 }

@@ -8,6 +8,6 @@ public class NoiseDemoDXY01 : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // derivativeMap is not serialized by Unity, so it is null unless set from code.
-        return (NoiseBase) new NoiseDXY01(noiseBase, this.derivativeMap, this.offset);
+        return new NoiseDXY01(noiseBase, this.derivativeMap, this.offset);
     }
 }

@@ -7,6 +7,6 @@ public class NoiseDemoDY : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // Wraps the input in a y-derivative module with this sample offset.
-        return (NoiseBase) new NoiseDY(noiseBase, this.offset);
+        return new NoiseDY(noiseBase, this.offset);
     }
 }

@@ -15,6 +15,6 @@ public class NoiseDemoFractalFBM : NoiseDemo
     public override NoiseBase Run()
     {
         // Source stage. Any incoming noise is discarded.
-        return (NoiseBase) new FractalFBM(this.basisTypes, this.interpTypes, new int?(this.octaves), new double?(this.frequency));
+        return new FractalFBM(this.basisTypes, this.interpTypes, this.octaves, this.frequency);
     }
 }

@@ -17,8 +17,8 @@ public class NoiseDemoFractalFBM1D : NoiseDemo
     {
         // Any value other than Horizontal, including unknown values, picks the vertical variant.
         if (this.direction != NoiseDemoFractalFBM1D.Direction.Horizontal)
-            return (NoiseBase) new FractalFBM1DV(this.basisTypes, this.interpTypes, new int?(this.octaves), new double?(this.frequency));
-        return (NoiseBase) new FractalFBM1DH(this.basisTypes, this.interpTypes, new int?(this.octaves), new double?(this.frequency));
+            return new FractalFBM1DV(this.basisTypes, this.interpTypes, this.octaves, this.frequency);
+        return new FractalFBM1DH(this.basisTypes, this.interpTypes, this.octaves, this.frequency);
     }
 
     public enum Direction

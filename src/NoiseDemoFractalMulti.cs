@@ -15,6 +15,6 @@ public class NoiseDemoFractalMulti : NoiseDemo
     public override NoiseBase Run()
     {
         // Frequency is an integer field here, so the inspector only allows whole frequencies.
-        return (NoiseBase) new FractalMulti(this.basisTypes, this.interpTypes, new int?(this.octaves), new double?((double) this.frequency));
+        return new FractalMulti(this.basisTypes, this.interpTypes, this.octaves, this.frequency);
     }
 }

@@ -15,6 +15,6 @@ public class NoiseDemoFractalRidgedMulti : NoiseDemo
     public override NoiseBase Run()
     {
         // Frequency is an integer field here, so the inspector only allows whole frequencies.
-        return (NoiseBase) new FractalRidgedMulti(this.basisTypes, this.interpTypes, new int?(this.octaves), new double?((double) this.frequency));
+        return new FractalRidgedMulti(this.basisTypes, this.interpTypes, this.octaves, this.frequency);
     }
 }

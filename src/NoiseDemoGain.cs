@@ -9,8 +9,8 @@ public class NoiseDemoGain : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // A linked noise demo overrides the constant gain.
-        if ((Object) this.noise != (Object) null)
-            return (NoiseBase) new Gain(noiseBase, this.noise.Run());
-        return (NoiseBase) new Gain(noiseBase, this.gain);
+        if (this.noise != null)
+            return new Gain(noiseBase, this.noise.Run());
+        return new Gain(noiseBase, this.gain);
     }
 }

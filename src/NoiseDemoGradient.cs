@@ -15,6 +15,6 @@ public class NoiseDemoGradient : NoiseDemo
     public override NoiseBase Run()
     {
         // Source stage producing a gradient from (x1,y1) to (x2,y2), ignoring any input.
-        return (NoiseBase) new Gradient(this.x1, this.y1, this.x2, this.y2);
+        return new Gradient(this.x1, this.y1, this.x2, this.y2);
     }
 }

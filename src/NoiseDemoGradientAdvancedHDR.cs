@@ -19,10 +19,10 @@ public class NoiseDemoGradientAdvancedHDR : NoiseDemo
 
     public override NoiseBase Run()
     {
-        if ((Object) this.valueMul == (Object) null)
-            return (NoiseBase) new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * n));
+        if (this.valueMul == null)
+            return new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * n));
         // Values at or below 0 pass through unchanged. For v=0.5, n=0.2, baseMul=1, finalMul=2 and
         // minNoiseValue=0, the result is 0.5*2*1.2=1.2.
-        return (NoiseBase) new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * this.finalMul * (this.baseMul + (double) Mathf.Max(this.minNoiseValue, (float) n))), this.valueMul.Run());
+        return new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * this.finalMul * (this.baseMul + (double) Mathf.Max(this.minNoiseValue, (float) n))), this.valueMul.Run());
     }
 }

@@ -16,6 +16,6 @@ public class NoiseDemoGradientAdvancedHDRSimple : NoiseDemo
     public override NoiseBase Run()
     {
         // Only positive gradient values are scaled. Zero and negative values stay unchanged.
-        return (NoiseBase) new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * this.valueMul));
+        return new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * this.valueMul));
     }
 }

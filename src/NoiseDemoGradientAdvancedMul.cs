@@ -16,6 +16,6 @@ public class NoiseDemoGradientAdvancedMul : NoiseDemo
     public override NoiseBase Run()
     {
         // input is not serialized by Unity, so it stays null unless set from code.
-        return (NoiseBase) new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * n), this.input);
+        return new GradientAdvanced(this.x1, this.y1, this.x2, this.y2, (TwoDoublesToDouble) ((v, n) => v <= 0.0 ? v : v * n), this.input);
     }
 }

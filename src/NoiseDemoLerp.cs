@@ -8,6 +8,6 @@ public class NoiseDemoLerp : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // Both noiseLow and noiseHigh must be set, or Run throws.
-        return (NoiseBase) new Lerp(noiseBase, this.noiseLow.Run(), this.noiseHigh.Run());
+        return new Lerp(noiseBase, this.noiseLow.Run(), this.noiseHigh.Run());
     }
 }

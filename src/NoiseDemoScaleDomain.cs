@@ -11,8 +11,8 @@ public class NoiseDemoScaleDomain : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // Both scale sources must be set, or the constant sx and sy are used.
-        if ((Object) this.noiseSX != (Object) null && (Object) this.noiseSY != (Object) null)
-            return (NoiseBase) new ScaleDomain(noiseBase, this.noiseSX.Run(), this.noiseSY.Run());
-        return (NoiseBase) new ScaleDomain(noiseBase, this.sx, this.sy);
+        if (this.noiseSX != null && this.noiseSY != null)
+            return new ScaleDomain(noiseBase, this.noiseSX.Run(), this.noiseSY.Run());
+        return new ScaleDomain(noiseBase, this.sx, this.sy);
     }
 }

@@ -11,8 +11,8 @@ public class NoiseDemoScaleOffset : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // Both scale and offset sources must be set, or the constants are used.
-        if ((Object) this.noiseScale != (Object) null && (Object) this.noiseOffset != (Object) null)
-            return (NoiseBase) new ScaleOffset(noiseBase, this.noiseScale.Run(), this.noiseOffset.Run());
-        return (NoiseBase) new ScaleOffset(noiseBase, this.scale, this.offset);
+        if (this.noiseScale != null && this.noiseOffset != null)
+            return new ScaleOffset(noiseBase, this.noiseScale.Run(), this.noiseOffset.Run());
+        return new ScaleOffset(noiseBase, this.scale, this.offset);
     }
 }

@@ -13,8 +13,8 @@ public class NoiseDemoSelect : NoiseDemo
     public override NoiseBase Run(NoiseBase noiseBase)
     {
         // All three sources must be set. If any one is missing, all three constants are used.
-        if ((Object) this.noiseLow != (Object) null && (Object) this.noiseHigh != (Object) null && (Object) this.noiseThreshold != (Object) null)
-            return (NoiseBase) new Select(noiseBase, this.noiseLow.Run(), this.noiseHigh.Run(), this.noiseThreshold.Run());
-        return (NoiseBase) new Select(noiseBase, this.low, this.high, this.threshold);
+        if (this.noiseLow != null && this.noiseHigh != null && this.noiseThreshold != null)
+            return new Select(noiseBase, this.noiseLow.Run(), this.noiseHigh.Run(), this.noiseThreshold.Run());
+        return new Select(noiseBase, this.low, this.high, this.threshold);
     }
 }

@@ -9,7 +9,7 @@ public class NoiseDemoTestLambdaWave : NoiseDemo
 
     public override NoiseBase Run(NoiseBase noiseBase)
     {
-        return (NoiseBase) new NoiseLambda(noiseBase, (LambdaNoiseFunc) ((s, x, y, data) =>
+        return new NoiseLambda(noiseBase, (LambdaNoiseFunc) ((s, x, y, data) =>
         {
             double previous = s.Get(x - 1.0, y);
             double current = s.Get(x, y);

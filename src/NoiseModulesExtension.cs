@@ -5,6 +5,6 @@ public class NoiseModulesExtension
     public static NoiseBase Dunes()
     {
         // Thresholds noisy vertical gradient at 0.5 into 0 or 1, then scales the domain by 1/128.
-        return (NoiseBase) new ScaleDomain((NoiseBase) new Select((NoiseBase) new Add((NoiseBase) new ScaleOffset((NoiseBase) new FractalFBM(BasisTypes.SIMPLEX, InterpTypes.QUINTIC, new int?(1), new double?(1.0)), 0.25, 0.0), (NoiseBase) new Gradient(0.0, 0.0, 0.0, 1.0)), 0.0, 1.0, 0.5), 0.0078125);
+        return new ScaleDomain(new Select(new Add(new ScaleOffset(new FractalFBM(BasisTypes.SIMPLEX, InterpTypes.QUINTIC, 1, 1.0), 0.25, 0.0), new Gradient(0.0, 0.0, 0.0, 1.0)), 0.0, 1.0, 0.5), 0.0078125);
     }
 }

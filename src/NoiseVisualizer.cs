@@ -48,13 +48,13 @@ public class NoiseVisualizer : MonoBehaviour
         NoiseBase noiseBase = this.noiseDemos[0].Run();
         for (int index = 1; index < this.noiseDemos.Count; ++index)
         {
-            if ((Object) this.noiseDemos[index] != (Object) null && this.noiseDemos[index].enabledFlag)
+            if (this.noiseDemos[index] != null && this.noiseDemos[index].enabledFlag)
                 noiseBase = this.noiseDemos[index].Auto() ? this.noiseDemos[index].Run(noiseBase) : this.noiseDemos[index].Run();
         }
         if (this.autoThreshold)
-            noiseBase = (NoiseBase) new Select(noiseBase, 0.0, 1.0, 0.5);
+            noiseBase = new Select(noiseBase, 0.0, 1.0, 0.5);
         if (this.autoScale)
-            noiseBase = (NoiseBase) new ScaleDomain(noiseBase, 0.0078125);
+            noiseBase = new ScaleDomain(noiseBase, 0.0078125);
         // Seeding comes after all wrapping, so the Select and ScaleDomain layers are seeded as
         // well.
         noiseBase.SetSeed(this.seed, true);
