@@ -60,14 +60,16 @@ public class ScreensTests : HostTest
 	public void AStoredLoginGoesStraightToTheMainMenu()
 	{
 		string dir = NewDir();
-		Start(new Host.Options { Scene = "TitleScreen", Frames = 5, DataPath = dir }, "2 type NameField tester", "3 click LoginButton");
+		Start(new Host.Options { Scene = "TitleScreen", Frames = 1, DataPath = dir });
+		Authentication.Login("tester", "");
 		string login = Path.Combine(dir, "auth", "info.dat");
 		string stored = File.ReadAllText(login);
 		Authentication.Logout();
 		Dispose();
 		File.WriteAllText(login, stored);
 		Start(new Host.Options { Scene = "TitleScreen", Frames = 3, DataPath = dir });
-		Assert.Null(GameObject.Find("LoginMenu"));
-		Assert.NotNull(GameObject.Find("MainMenu"));
+		bool skipped = GameObject.Find("LoginMenu") == null && GameObject.Find("MainMenu") != null;
+		Authentication.Logout();
+		Assert.True(skipped);
 	}
 }
