@@ -237,12 +237,8 @@ public class ItemStack : ITram, IEquatable<ItemStack>
 		{
 			if (this.Count.Equals(other.count))
 			{
-				// When either stack lacks data, both must lack it, matching StackIsAlike.
-				if (!this.HasNBTData() || !other.HasNBTData())
-				{
-					return this.HasNBTData() == other.HasNBTData();
-				}
-				return this.NBTData.Equals(other.NBTData);
+				// The data must match as StackIsAlike requires: both without, or both equal.
+				return this.StackIsAlike(other);
 			}
 		}
 		return false;
