@@ -78,11 +78,10 @@ public class EntityCrab : EntityLiving
 
     public override void Turn()
     {
-        // A pending collision always reverses the crab and clears the pinch pose before the next
-        // action is chosen.
+        // A pending collision always reverses the crab. Every turn clears the pinch and run poses
+        // and the running speed before the next action is chosen.
         if (collision)
         {
-            CrabModel.SetAnimationBool("pinch", false);
             FaceDir = FaceDir.Opposite();
             collision = false;
         }
