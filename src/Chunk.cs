@@ -141,12 +141,11 @@ public class Chunk {
             }
 
             blockStateData[(int) blockPos.Layer][offset] = newBlockState;
-            // Only the foreground layer has collision shapes.
+            // Only the foreground layer has collision shapes and sets skylight passivity, as in OnLoad.
             if (blockPos.Layer == BlockLayer.FG) {
                 CacheBlockShape(blockPos);
+                GetSkylightData().SetBlockPassivity(blockPos.X, blockPos.Y, newBlockState.Block.GetLightPassivity(newBlockState));
             }
-
-            GetSkylightData().SetBlockPassivity(blockPos.X, blockPos.Y, newBlockState.Block.GetLightPassivity(newBlockState));
 
             if (!modeflags.HasFlag(SetMode.NoRemoveNotify)) {
                 existing.Block.OnPostRemove(World, this, blockPos, existing, newBlockState);

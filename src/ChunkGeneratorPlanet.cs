@@ -28,10 +28,10 @@ public class ChunkGeneratorPlanet : IChunkGenerator
 
     public Chunk GenerateChunk(Chunk chunk)
     {
-        // Blocks are written into a fresh primer, not the chunk, so the returned chunk is
-        // unchanged.
+        // Blocks are written into a fresh primer, then copied into the chunk.
         var primer = new ChunkPrimer();
         SetBlocksInChunk(chunk.Pos,primer);
+        primer.CopyTo(chunk);
         
         return chunk;
     }

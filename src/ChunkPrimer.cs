@@ -19,4 +19,15 @@ public class ChunkPrimer
         blockData[x, y, 1] = id;
         blockData[x, y, 0] = id;
     }
+
+    /// <summary>
+    /// Writes both layers into the chunk.
+    /// </summary>
+    public void CopyTo(Chunk chunk)
+    {
+        for (int x = 0; x < 16; x++)
+            for (int y = 0; y < 16; y++)
+                for (int layer = 0; layer < 2; layer++)
+                    chunk.SetBlockState(new BlockPos(x, y, (BlockLayer)layer), BlockState.FromInt(blockData[x, y, layer]));
+    }
 }

@@ -68,11 +68,11 @@ public class LightChunkCache
                     chunk = cache.Chunk;
                 }
 
+                cache.localLights.Clear();
                 if (chunk != null)
                 {
                     RefreshChunk(cache);
                     //it's changed? :idk: update localLights 
-                    cache.localLights.Clear();
                     chunk.GetLocalLights(cache.localLights);
                 }
             }

@@ -85,8 +85,8 @@ public class MultiplayerClient
     {
         if (client != null)
         {
-            client.Disconnect(false);
             client.Shutdown(SocketShutdown.Both);
+            client.Disconnect(false);
             client.Close();
         }
     }
@@ -361,7 +361,14 @@ public class MultiplayerClient
                             Buffer.BlockCopy(buffer, pos, packetBytes, 0, length);
                             pos += length;
 
-                            HandleMessage(header, packetBytes);
+                            try
+                            {
+                                HandleMessage(header, packetBytes);
+                            }
+                            catch (Exception ex)
+                            {
+                                Debug.LogWarning(ex.ToString());
+                            }
                         }
                         else
                         {

@@ -189,13 +189,14 @@ public static class TextureHelper {
         }
 
         // The source rect is clipped to the source, dstPos is shifted by whatever was trimmed off
-        // its low side, and the copy size comes from the destination-clipped rect.
+        // its low side, and the copy size comes from the destination-clipped rect. The source start
+        // moves by whatever the destination clipping trimmed.
         var intersect = Intersect(srcRect, srcTexture.Rect);
         dstPos += intersect.position - srcRect.position;
         var dstRect = new RectInt(dstPos, intersect.size);
         dstRect = Intersect(dstRect, dstTexture.Rect);
 
-        srcRect.position += dstRect.position - dstPos;
+        srcRect.position = intersect.position + dstRect.position - dstPos;
         srcRect.size = dstRect.size;
 
         var srcH = srcTexture.Height;
@@ -209,7 +210,7 @@ public static class TextureHelper {
         // Rect y is counted from the top. Unity pixel arrays start at the bottom row, so row y
         // sits at (H-1-y)*W; in a 16-high texture, y=0 is array row 15. Each row step subtracts
         // one width.
-        int sourceIndex = (srcH-1-intersect.y) * srcW + intersect.x;
+        int sourceIndex = (srcH-1-srcRect.y) * srcW + srcRect.x;
         int destIndex = (dstH-1-dstRect.y) * dstW + dstRect.x;
 
 

@@ -27,6 +27,15 @@ public class WorldViewTests : HostTest
 		Assert.Equal(0, Light("_LightLocalTex", -16, 16));
 		Assert.Equal(1, Light("_LightSkyTex", 0, -3));
 		Assert.Equal(0, Light("_LightSkyTex", 10, -3));
+
+		// A cell of the light window whose chunk is not generated yet holds the lamp's copy once, however many updates.
+		int edge = 0;
+		while (w.IsChunkGenerated(new ChunkPos(edge - 1, 0))) edge--;
+		w.SetBlockState(new BlockPos(edge * 16, 8), Block.Registry["lamp"].DefaultState, SetMode.Default);
+		LightChunkCache cache = new LightChunkCache { World = w, Pos = new ChunkPos(edge - 2, -1) };
+		for (int i = 0; i < 3; i++)
+			cache.Update();
+		Assert.Single(cache.GetLights(new ChunkPos(edge - 1, 0)));
 	}
 
 	[Fact]

@@ -255,6 +255,8 @@ namespace Assets.Scripts.Network.Server
                         case MessageHeader.UpdateState:
                             break;
                         case MessageHeader.UpdateBlock:
+                            var blockUpdate = (UpdateBlockMessage) message;
+                            Game.Instance.World.SetBlockState(blockUpdate.BlockPos, BlockState.FromInt(blockUpdate.NewBlockData));
                             break;
                         case MessageHeader.DespawnEntity:
                             break;
@@ -271,7 +273,7 @@ namespace Assets.Scripts.Network.Server
                             var use = (PlayerUseMessage) message;
                             BlockState state = Game.Instance.World.GetBlockState(use.BlockPos);
                             state.Block.OnUse(Game.Instance.World, use.BlockPos, state, use.BlockPos.Vector2,
-                                Game.Instance.Player);
+                                Game.Instance.OtherPlayers[use.SendingPlayer]);
                             break;
                         case MessageHeader.SetUsername:
                             var update = (UpdateUsernameMessage) message;
@@ -578,8 +580,7 @@ namespace Assets.Scripts.Network.Server
                 {
                     UpdateBlockMessage update = UpdateBlockMessage.Deserialize(packetBytes);
                     Chunk chunk = Game.Instance.Planet.Zone.World.GetChunkFromBlockPos(update.BlockPos);
-                    BlockState newState = BlockState.FromInt(update.NewBlockData);
-                    Game.Instance.World.SetBlockState(update.BlockPos, newState);
+                    messageQueue.Enqueue(update);
                     lock (Players)
                     {
                         foreach (var player in Players.Values)
@@ -601,6 +602,7 @@ namespace Assets.Scripts.Network.Server
                 case MessageHeader.PlayerUse:
                 {
                     var usage = PlayerUseMessage.Deserialize(packetBytes);
+                    usage.SendingPlayer = sendingPlayer.PlayerId.Value;
                     messageQueue.Enqueue(usage);
                     ForwardToAll(packetBytes, sendingPlayer.PlayerId.Value);
                     break;
@@ -608,10 +610,9 @@ namespace Assets.Scripts.Network.Server
                 case MessageHeader.SetUsername:
                 {
                     var usernameMsg = UpdateUsernameMessage.Deserialize(packetBytes);
-                    //unconditionally queue since the only way to do this is to be connected to the sever.
-                    messageQueue.Enqueue(usernameMsg);
                     if (usernameMsg.UserId == sendingPlayer.PlayerId)
                     {
+                        messageQueue.Enqueue(usernameMsg);
                         sendingPlayer.UserName = usernameMsg.UserName;
                         ConnectedPlayer conPlayer;
                         if (Players.TryGetValue(sendingPlayer.PlayerId.Value, out conPlayer))
@@ -688,6 +689,7 @@ namespace Assets.Scripts.Network.Server
                 case MessageHeader.Chat:
                 {
                     var msg = ChatMessage.Deserialize(packetBytes);
+                    msg.SendingPlayer = sendingPlayer.PlayerId.Value;
                     messageQueue.Enqueue(msg);
                     break;
                 }
@@ -779,7 +781,15 @@ namespace Assets.Scripts.Network.Server
 
                                 bufferIndex += messageLength + 4;
 
-                                HandleMessage(header, conPlayer, packetBytes);
+                                try
+                                {
+                                    HandleMessage(header, conPlayer, packetBytes);
+                                }
+                                catch (Exception e)
+                                {
+                                    Debug.LogWarning(e.Message);
+                                    Debug.LogWarning(e.StackTrace);
+                                }
                             }
                             else
                             {
